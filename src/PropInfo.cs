@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PropInfo
+{
+	public int health;
+	public float quickTime;
+	public int getGoldMute;
+}

@@ -1,0 +1,74 @@
+using RalrilorNet;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UISettlement : MonoBehaviour
+{
+    public Transform selfTran;
+    private Button returnBtn;
+    private Button ad;
+
+    private Text curNum;//当前时间
+    private Text higNum;//历史最高时间
+    private Text rewardNum;//奖励数值
+    private Image reward;
+    void Awake()
+    {
+        Transform bg = selfTran.Find("Bg");
+        returnBtn = bg.Find("Return").GetComponent<Button>();
+        ad = bg.Find("AD").GetComponent<Button>();
+        curNum = bg.Find("CurNum/Num").GetComponent<Text>();
+        higNum = bg.Find("HigNum/Num").GetComponent<Text>();
+        rewardNum = bg.Find("RewardNum/Num").GetComponent<Text>();
+        reward = bg.Find("Reward").GetComponent<Image>();
+        //关卡结算
+        MessageDispatch.GetInstance().AddMsgListener((int)MLProtocal.UISettlement, OnEndSettleMsg);
+    }
+    void OnDestroy()
+    {
+        //关卡结算
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)MLProtocal.UISettlement, OnEndSettleMsg);
+    }
+    void Start()
+    {
+        returnBtn.onClick.AddListener(OnReturnClick);
+        this.selfTran.gameObject.SetActive(false);
+    }
+
+    //返回梦境界面
+    void OnReturnClick()
+    {
+        SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.Btn);
+        this.selfTran.gameObject.SetActive(false);
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.DreamPanelActive, this));
+    }
+    public void OnShow()
+    {
+        this.selfTran.gameObject.SetActive(true);
+        //播放结束动画
+        SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.GameEnd);
+        rewardNum.text = ControlCenter.GetInstance().goldTemp.ToString();
+        int goldValue = ControlCenter.GetInstance().goldTotal;
+        ToolsManager.SaveData("GoldNum", goldValue);
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.UIGameEndProtocal, this, false));
+    }
+    //关卡结算计算当前得分和历史最高得分
+    void OnEndSettleMsg(NotifyEvent evt)
+    {
+        int curTime = (int)((object[])evt.arguments)[0];//当前时间
+        int higTime = (int)((object[])evt.arguments)[1];//历史最高时间
+        if (curTime == higTime)
+        {
+            higNum.transform.parent.gameObject.SetActive(true);
+            curNum.transform.parent.gameObject.SetActive(false);
+            higNum.text = higTime.ToString();
+        }
+        else
+        {
+            curNum.transform.parent.gameObject.SetActive(true);
+            higNum.transform.parent.gameObject.SetActive(false);
+            curNum.text = curTime.ToString();
+        }
+
+    }
+}
