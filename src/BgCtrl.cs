@@ -28,18 +28,18 @@ public class BgCtrl:MonoBehaviour
         coastBg = transform.Find("CoastBg");
         uacMonster = transform.Find("UIBg/MonsterAnim").GetComponent<DragonBones.UnityArmatureComponent>();
 
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.END_GAME,EndGameMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.START_GAME, OnStartMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.INIT_GAME, InitGameMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.GUIDE_PAUSE, OnPauseMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_ENDGAME_MSG,EndGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_INITGAME_MSG, InitGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
     void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.END_GAME, EndGameMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.START_GAME, OnStartMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.INIT_GAME, InitGameMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.GUIDE_PAUSE, OnPauseMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_ENDGAME_MSG, EndGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_INITGAME_MSG, InitGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
     void Start()
@@ -123,7 +123,7 @@ public class BgCtrl:MonoBehaviour
             ToolsManager.SaveData<int>("DisMax", disMax);
         }
 
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumNotifyID.END_GAME_SETTLEMENT, this, disNum, disMax));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_END_SETTLE, this, disNum, disMax));
 
         disNum = 0;
         isBgAction = false;

@@ -14,7 +14,7 @@ public class CoastCtrl : MonoBehaviour
 
     void Awake()
     {
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.START_GAME, StartGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STARTGAME_MSG, StartGameMsg);
     }
 
     void Start()
@@ -25,7 +25,7 @@ public class CoastCtrl : MonoBehaviour
 
     void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.START_GAME, StartGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STARTGAME_MSG, StartGameMsg);
     }
 
     private void InitTran()

@@ -62,16 +62,16 @@ public class Lobby : MonoBehaviour {
         uacMonster = selfTran.Find("MonsterAnim").GetComponent<UnityArmatureComponent>();
 
 		// Subscribed here and removed in OnDestroy, so a destroyed lobby gets no further messages.
-		MessageDispatch.GetInstance ().AddMsgListener((int)NotifyType.InitMsg, OnInitMsg);
-		MessageDispatch.GetInstance ().AddMsgListener((int)NotifyType.ReturnFood, OnFoodReturnMsg);
-		MessageDispatch.GetInstance ().AddMsgListener((int)NotifyType.FlushAchvRedPoint, OnFlushRedPointMsg);
+		MessageDispatch.GetInstance ().AddMsgListener((int)UIMessage.UI_INITGAME_MSG, OnInitMsg);
+		MessageDispatch.GetInstance ().AddMsgListener((int)UIMessage.UI_FOOD_RETURN, OnFoodReturnMsg);
+		MessageDispatch.GetInstance ().AddMsgListener((int)UIMessage.UI_FLUSH_REDPOINT, OnFlushRedPointMsg);
 	}
 
 	void OnDestroy()
 	{
-		MessageDispatch.GetInstance ().RemoveNormalMsgListener((int)NotifyType.InitMsg, OnInitMsg);
-		MessageDispatch.GetInstance ().RemoveNormalMsgListener((int)NotifyType.ReturnFood, OnFoodReturnMsg);
-		MessageDispatch.GetInstance ().RemoveNormalMsgListener((int)NotifyType.FlushAchvRedPoint, OnFlushRedPointMsg);
+		MessageDispatch.GetInstance ().RemoveNormalMsgListener((int)UIMessage.UI_INITGAME_MSG, OnInitMsg);
+		MessageDispatch.GetInstance ().RemoveNormalMsgListener((int)UIMessage.UI_FOOD_RETURN, OnFoodReturnMsg);
+		MessageDispatch.GetInstance ().RemoveNormalMsgListener((int)UIMessage.UI_FLUSH_REDPOINT, OnFlushRedPointMsg);
 	}
 
 	// Use this for initialization
@@ -110,8 +110,8 @@ public class Lobby : MonoBehaviour {
 			ControlCenter.GetInstance ().strengthTotal = ToolsManager.LoadData<int> ("EneryNum");
 		}
 		// Posted after the totals are set, so listeners show the new values.
-		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.UpdateGold, this));
-		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.UpdateEnergy, this));
+		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
+		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_FLUSH_STRENGTH_MSG, this));
 		OnSoundInit ();
 	}
 	private void OnSoundInit()
@@ -160,7 +160,7 @@ public class Lobby : MonoBehaviour {
 		ToolsManager.SaveData<int> ("Step", step);
 		startBtn.gameObject.SetActive (false);
 		Step2PanelCtrl (false);
-		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.Guide, this, 0));
+		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_STEP, this, 0));
 	}
 	private void Step1()
 	{
@@ -172,7 +172,7 @@ public class Lobby : MonoBehaviour {
 		openBtn.gameObject.SetActive (false);
 		startBtn.gameObject.SetActive (true);
 		ad.gameObject.SetActive (false);
-		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.Guide, this, 1));
+		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_STEP, this, 1));
 	}
 	private void Step2()
 	{
@@ -189,7 +189,7 @@ public class Lobby : MonoBehaviour {
 		ControlCenter.GetInstance ().uiReward.OnResetTime ();
 		ControlCenter.GetInstance ().isGuideView = ToolsManager.LoadData<int> ("guideView");
 		if (ControlCenter.GetInstance ().isGuideView == 0) {
-			MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.InitRoleView, this));
+			MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_GUIDE_VIEW, this));
 		}
 	}
 
@@ -238,8 +238,8 @@ public class Lobby : MonoBehaviour {
 		ToolsManager.SaveData<int> ("EneryNum", ControlCenter.GetInstance ().strengthTotal);
 		// Clears the per-round gold before StartGame is posted.
 		ControlCenter.GetInstance ().goldTemp = 0;
-		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.UpdateEnergy, this));
-		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.StartGame, this));
+		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_FLUSH_STRENGTH_MSG, this));
+		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_STARTGAME_MSG, this));
 	}
 	private void OnFlushRedPointMsg(NotifyEvent evt)
 	{
@@ -299,6 +299,6 @@ public class Lobby : MonoBehaviour {
 	{
 		SoundMananger.Instance.OnPlayActionSound (EnumAudioClipName.Btn);
 		// Posts an OnAD notice with the argument false.
-		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)NotifyType.OnAD, this, false));
+		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.ACHIEVEMENT_AD_NUM, this, false));
 	}
 }

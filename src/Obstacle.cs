@@ -33,9 +33,9 @@ public class Obstacle : MonoBehaviour
             obsList.Add(transform.GetChild(i).gameObject);
         }
 
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.START_GAME, StartGameMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.GUIDE_CONTINUR, OnGuideContinueMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EnumNotifyID.GUIDE_PAUSE, OnPauseMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STARTGAME_MSG, StartGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_GUIDE_CONTINUE, OnGuideContinueMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
     void Start()
@@ -55,9 +55,9 @@ public class Obstacle : MonoBehaviour
 
     void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.START_GAME, StartGameMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.GUIDE_CONTINUR, OnGuideContinueMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumNotifyID.GUIDE_PAUSE, OnPauseMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STARTGAME_MSG, StartGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_GUIDE_CONTINUE, OnGuideContinueMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
     private void LoadGuideObs()
@@ -144,11 +144,11 @@ public class Obstacle : MonoBehaviour
             isGuide = ControlCenter.GetInstance().isGuide;
             ToolsManager.SaveData<int>("guideBos", ControlCenter.GetInstance().isGuide);
 
-            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumNotifyID.END_GAME, this));
+            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_ENDGAME_MSG, this));
         }
         else
         {
-            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumNotifyID.GUIDE_PAUSE, this,false));
+            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_PAUSE, this,false));
         }
     }
 

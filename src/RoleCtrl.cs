@@ -68,17 +68,17 @@ public class RoleCtrl : MonoBehaviour
 
         curImage = GetComponent<Image>();
 
-        MessageDispatch.GetInstance().AddMsgListener((int)EventEnum.InitGame, InitGameMsg); //绑定初始化消息
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_INITGAME_MSG, InitGameMsg); //绑定初始化消息
 
-        MessageDispatch.GetInstance().AddMsgListener((int)PlayerPrefsEnum.ContinueBtn, OnStartGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartGameMsg);
 
     }
 
     private void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventEnum.InitGame, InitGameMsg); //解绑初始化消息
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_INITGAME_MSG, InitGameMsg); //解绑初始化消息
 
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)PlayerPrefsEnum.ContinueBtn, OnStartGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartGameMsg);
     }
 
     // Use this for initialization
@@ -149,7 +149,7 @@ public class RoleCtrl : MonoBehaviour
                 ControlCenter.GetInstance().goldTemp += 1;
             }
 
-            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventEnum.AddProcess, this)); //添加进度
+            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this)); //添加进度
 
             PlayGetGoldAnim();
         }
@@ -215,7 +215,7 @@ public class RoleCtrl : MonoBehaviour
 
                 OnRoleDeadSound();
 
-                MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventEnum.PlayerDead, this));
+                MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_ENDGAME_MSG, this));
             }
 
         }
@@ -263,7 +263,7 @@ public class RoleCtrl : MonoBehaviour
                 {
                     SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.HuangYou);
 
-                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventEnum.PropOil, this));
+                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.PROP_OIL_EVENT, this));
                 }
                 else //血量无敌的情况下 遇到黄油除去感叹号状态
                 {

@@ -97,22 +97,22 @@ public class UIAD : MonoBehaviour
 			case 0:
 				ControlCenter.GetInstance().goldTotal += assetNum;
 				ToolsManager.SaveData<int>("GoldNum", ControlCenter.GetInstance().goldTotal);
-				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.FlushGoldMsg, this));
+				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
 				break;
 			case 1:
 				ControlCenter.GetInstance().strengthTotal += assetNum;
 				ToolsManager.SaveData<int>("EneryNum", ControlCenter.GetInstance().strengthTotal);
-				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.FlushStrengthMsg, this));
+				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_STRENGTH_MSG, this));
 				break;
 			case 2:
-				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.RewardPropMsg, this));
+				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_UNLOCK_ROLE, this));
 				break;
 
 			default:
 				break;
 		}
 
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.PlayAnimMsg,this));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GET_REWARD,this));
 	}
 
 	//返回按钮

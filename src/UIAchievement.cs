@@ -104,10 +104,10 @@ public class UIAchievement : MonoBehaviour {
 	/// <param name="isShow"></param>
 	public void PanelCtrl(bool isShow)
 	{
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.MusicSwitchMsg, this));
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.DeleteItemMsg, this,new System.Object[] { true }));
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.StepAssetMsg, this, new System.Object[] { true }));
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.StepVideoMsg, this, new System.Object[] { true }));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_HIGH_METRES, this));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_REWARD_NUM, this,new System.Object[] { true }));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_AD_NUM, this, new System.Object[] { true }));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GAME_NUM, this, new System.Object[] { true }));
 
 		selfTrans.gameObject.SetActive(isShow);
 		itemPar.GetComponent<RectTransform>().localPosition = Vector3.zero;
@@ -119,10 +119,10 @@ public class UIAchievement : MonoBehaviour {
 	/// <param name="id"></param>
 	public void OnSetPanel(string id)
 	{
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.MusicSwitchMsg, this));
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.DeleteItemMsg, this, new System.Object[] { true }));
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.StepAssetMsg, this, new System.Object[] { true }));
-		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EnumMsgId.StepVideoMsg, this, new System.Object[] { true }));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_HIGH_METRES, this));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_REWARD_NUM, this, new System.Object[] { true }));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_AD_NUM, this, new System.Object[] { true }));
+		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GAME_NUM, this, new System.Object[] { true }));
 
 		selfTrans.gameObject.SetActive(true);
 		AchievementItem = itemList.Find(item => item.GetComponent<AchievementItem>().Id == id);

@@ -24,11 +24,11 @@ public class UIAsset : MonoBehaviour
 
 		disNum = selfTran.Find("DisNum").GetComponent<Text>();
 
-		MessageDispatch.GetInstance().AddMsgListener((int)EnumMsgId.FlushGoldMsg, OnFlushGoldMsg);
-		MessageDispatch.GetInstance().AddMsgListener((int)EnumMsgId.FlushStrengthMsg, OnFlushStrengthMsg);
-		MessageDispatch.GetInstance().AddMsgListener((int)EnumMsgId.StepMsg, OnStepMsg);
-		MessageDispatch.GetInstance().AddMsgListener((int)EnumMsgId.StartGameMsg, OnStartGameMsg);
-		MessageDispatch.GetInstance().AddMsgListener((int)EnumMsgId.InitGameMsg, OnInitGameMsg);
+		MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_FLUSH_GOLD_MSG, OnFlushGoldMsg);
+		MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_FLUSH_STRENGTH_MSG, OnFlushStrengthMsg);
+		MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STEP, OnStepMsg);
+		MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartGameMsg);
+		MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_INITGAME_MSG, OnInitGameMsg);
 	}
 
 	void Start ()
@@ -40,11 +40,11 @@ public class UIAsset : MonoBehaviour
 
 	void OnDestroy()
 	{
-		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumMsgId.FlushGoldMsg, OnFlushGoldMsg);
-		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumMsgId.FlushStrengthMsg, OnFlushStrengthMsg);
-		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumMsgId.StepMsg, OnStepMsg);
-		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumMsgId.StartGameMsg, OnStartGameMsg);
-		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EnumMsgId.InitGameMsg, OnInitGameMsg);
+		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_FLUSH_GOLD_MSG, OnFlushGoldMsg);
+		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_FLUSH_STRENGTH_MSG, OnFlushStrengthMsg);
+		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STEP, OnStepMsg);
+		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartGameMsg);
+		MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_INITGAME_MSG, OnInitGameMsg);
 	}
 
 	//刷新金币

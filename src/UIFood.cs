@@ -38,18 +38,18 @@ public class UIFood : MonoBehaviour
         goldStateNum = stateBtn.transform.Find("GoldState/Num").GetComponent<Text>();
         info = selfTran.Find("Info/Text").GetComponent<Text>();
 
-        MessageDispatch.GetInstance().AddMsgListener((int)EventMsg.ChangedRoleState, OnEndStateMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventMsg.ChangeFoodDir, OnDirStateMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventMsg.StartGame, OnStepMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventMsg.UnLockRole, OnUnLockRoleMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_END_STATE, OnEndStateMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_DIR_STATE, OnDirStateMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STEP, OnStepMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_UNLOCK_ROLE, OnUnLockRoleMsg);
     }
 
     void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventMsg.ChangedRoleState, OnEndStateMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventMsg.ChangeFoodDir, OnDirStateMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventMsg.StartGame, OnStepMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventMsg.UnLockRole, OnUnLockRoleMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_END_STATE, OnEndStateMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_DIR_STATE, OnDirStateMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STEP, OnStepMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_UNLOCK_ROLE, OnUnLockRoleMsg);
     }
 
     void Start()
@@ -106,7 +106,7 @@ public class UIFood : MonoBehaviour
         int secondState = ToolsManager.LoadData<int>("Role1");
         if (secondState == 0)
         {
-            secondState = (int)FoodState.LOCK;
+            secondState = (int)FoodState.ACHIEVE;
         }
         else if (secondState == 1)
         {
@@ -116,7 +116,7 @@ public class UIFood : MonoBehaviour
         int thirdState = ToolsManager.LoadData<int>("Role2");
         if (thirdState == 0)
         {
-            thirdState = (int)FoodState.GOLDLOCK;
+            thirdState = (int)FoodState.OPEN;
         }
         else if (thirdState == 1)
         {
@@ -126,7 +126,7 @@ public class UIFood : MonoBehaviour
         int forthState = ToolsManager.LoadData<int>("Role3");
         if (forthState == 0)
         {
-            forthState = (int)FoodState.GOLDLOCK;
+            forthState = (int)FoodState.OPEN;
         }
         else if (forthState == 1)
         {
@@ -136,7 +136,7 @@ public class UIFood : MonoBehaviour
         int fifthState = ToolsManager.LoadData<int>("Role4");
         if (fifthState == 0)
         {
-            fifthState = (int)FoodState.GOLDLOCK;
+            fifthState = (int)FoodState.OPEN;
         }
         else if (fifthState == 1)
         {
@@ -175,8 +175,8 @@ public class UIFood : MonoBehaviour
         SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.Btn);
         left.enabled = true;
         right.enabled = true;
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.ChangeFoodState, this, 1));
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.AllChangeFoodView, this));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_SAVE, this, 1));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FOOD_RETURN, this));
         selfTran.gameObject.SetActive(false);
     }
 
@@ -191,9 +191,9 @@ public class UIFood : MonoBehaviour
         CarouselView.GetInstance().resizeChildren();
         ControlCenter.GetInstance().stateIndex = (int)FoodState.USED;
         curCenterIndex = ControlCenter.GetInstance().usedRole;
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.ChangeFoodState, this, 0));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_SAVE, this, 0));
 
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.ChangeFoodView, this, curCenterIndex));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_FOOD_COLOR, this, curCenterIndex));
         for (int i = 0; i < roleItem.Length; i++)
         {
             roleItem[i].GetComponent<FoodCtrl>().FlushState();
@@ -259,7 +259,7 @@ public class UIFood : MonoBehaviour
         {
             SelectRole(item);
             //选中
-            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.ChangeFoodState, this, 0));
+            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_SAVE, this, 0));
 
             roleItem[item].state = FoodState.USED;
             stateImg.sprite = ControlCenter.GetInstance().assetMananger.GetRoleState(0);
@@ -271,7 +271,7 @@ public class UIFood : MonoBehaviour
             ControlCenter.GetInstance().stateIndex = (int)FoodState.USED;
             ControlCenter.GetInstance().uiRoleCtrl[item].SetRolePropValue(propInfos[item]);
         }
-        else if (ControlCenter.GetInstance().stateIndex == (int)FoodState.GOLDLOCK)
+        else if (ControlCenter.GetInstance().stateIndex == (int)FoodState.OPEN)
         {
             var tempValue = ControlCenter.GetInstance().goldTotal;
             var needValue = ControlCenter.GetInstance().valueVariable.goldStateNum[curCenterIndex];
@@ -284,7 +284,7 @@ public class UIFood : MonoBehaviour
                 roleItem[item].FlushState();
                 ControlCenter.GetInstance().stateIndex = (int)FoodState.USE;
                 ControlCenter.GetInstance().goldTotal -= needValue;
-                MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.AssertChange, this));
+                MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
                 ToolsManager.SaveData("GoldNum", ControlCenter.GetInstance().goldTotal);
             }
             else
@@ -293,7 +293,7 @@ public class UIFood : MonoBehaviour
                 ControlCenter.GetInstance().uiAD.OnShowType(EnumADTipsType.Asset, tempValues);
             }
         }
-        else if (ControlCenter.GetInstance().stateIndex == (int)FoodState.LOCK)
+        else if (ControlCenter.GetInstance().stateIndex == (int)FoodState.ACHIEVE)
         {
             curUnlockRoleIndex = ControlCenter.GetInstance().roleIndex;
             string index;
@@ -343,8 +343,8 @@ public class UIFood : MonoBehaviour
             curCenterIndex = (curCenterIndex + roleItem.Length - 1) % roleItem.Length;
         }
         int tempState = (int)roleItem[curCenterIndex].state;
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.ChangeFoodView, this, curCenterIndex));
-        if (tempState > (int)FoodState.LOCK)
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_FOOD_COLOR, this, curCenterIndex));
+        if (tempState > (int)FoodState.ACHIEVE)
         {
             stateImg.gameObject.SetActive(false);
             goldState.gameObject.SetActive(true);
@@ -375,8 +375,8 @@ public class UIFood : MonoBehaviour
         }
         int tempState = (int)roleItem[curIndex].state;
         curCenterIndex = curIndex;
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.ChangeFoodView, this, curCenterIndex));
-        if (tempState > (int)FoodState.LOCK)
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_FOOD_COLOR, this, curCenterIndex));
+        if (tempState > (int)FoodState.ACHIEVE)
         {
             stateImg.gameObject.SetActive(false);
             goldState.gameObject.SetActive(true);

@@ -53,7 +53,7 @@ public class UIGuide : MonoBehaviour
     private void OnBtnClick()
     {
         click.gameObject.SetActive(false);
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventMsg.EndGuide, this));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_GUIDE_CONTINUE, this));
         guideArray[curIndex].gameObject.SetActive(false);
     }
 }

@@ -21,16 +21,16 @@ public class UIMonsterAttack : MonoBehaviour
         {
             trackPosArray[i] = selfTran.GetChild(i);
         }
-        MessageDispatch.GetInstance().AddMsgListener((int)EventMsg.GameStart, OnStartMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventMsg.EndGame, OnEndGameMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventMsg.ContinueGame, OnPauseMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_ENDGAME_MSG, OnEndGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
     void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventMsg.GameStart, OnStartMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventMsg.EndGame, OnEndGameMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventMsg.ContinueGame, OnPauseMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_ENDGAME_MSG, OnEndGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
 

@@ -128,7 +128,7 @@ public class UIReward : MonoBehaviour
                 ToolsManager.SaveData("DayTotalTime", dayTotalTime);
                 if (dayTotalTime == 2)
                 {
-                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.UIGetDayLoginReward, this));
+                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_CUCUMENT, this));
                 }
                 saveDay = nowDay;
                 ToolsManager.SaveData("DayTime", saveDay);//保存今日
@@ -162,9 +162,9 @@ public class UIReward : MonoBehaviour
 
             ToolsManager.SaveData("GoldNum", ControlCenter.GetInstance().goldTotal);
 
-            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.UIUpdateGold, this));
+            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
             //解锁新完成的成就-只判断了定时奖属于的成就
-            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.UIUpdateAchievement, this, false));
+            MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_REWARD_NUM, this, false));
             //保存领取的定时奖进度，下次恢复进度
             ToolsManager.SaveData("RewardNum", ++ControlCenter.GetInstance().rewardNum);
             curTimeIndex++;

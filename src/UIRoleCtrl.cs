@@ -68,24 +68,24 @@ public class UIRoleCtrl : MonoBehaviour
 
         #endregion
 
-        MessageDispatch.GetInstance().AddMsgListener((int)PlayerPrefsEnum.ContinueBtn, OnStartGameMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventEnum.Save, OnSaveMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventEnum.InitGame, OnInitMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventEnum.PlayerDead, EndGameMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventEnum.PropOil, PropOilMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventEnum.Pause, OnPauseMsg);
-        MessageDispatch.GetInstance().AddMsgListener((int)EventEnum.SetRoleMove, OnRoleMoveMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_SAVE, OnSaveMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_INITGAME_MSG, OnInitMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_ENDGAME_MSG, EndGameMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.PROP_OIL_EVENT, PropOilMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_ROLE_MOVE, OnRoleMoveMsg);
     }
 
     private void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)PlayerPrefsEnum.ContinueBtn, OnStartGameMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventEnum.Save, OnSaveMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventEnum.InitGame, OnInitMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventEnum.PlayerDead, EndGameMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventEnum.PropOil, PropOilMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventEnum.Pause, OnPauseMsg);
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)EventEnum.SetRoleMove, OnRoleMoveMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_STARTGAME_MSG, OnStartGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_SAVE, OnSaveMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_INITGAME_MSG, OnInitMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_ENDGAME_MSG, EndGameMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.PROP_OIL_EVENT, PropOilMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_ROLE_MOVE, OnRoleMoveMsg);
     }
 
     // Use this for initialization
@@ -264,7 +264,7 @@ public class UIRoleCtrl : MonoBehaviour
                                     isLeftMove = false;
                                     isContinue = false;
 
-                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventEnum.StopRoleBreath, this));
+                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_GUIDE_CONTINUE, this));
                                 }
                             }
                         }
@@ -283,7 +283,7 @@ public class UIRoleCtrl : MonoBehaviour
                                     isRightMove = false;
                                     isContinue = false;
 
-                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventEnum.StopRoleBreath, this));
+                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_GUIDE_CONTINUE, this));
                                 }
                             }
                         }
@@ -387,7 +387,7 @@ public class UIRoleCtrl : MonoBehaviour
 
                                     isContinue = false;
 
-                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventEnum.StopRoleBreath, this));
+                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_GUIDE_CONTINUE, this));
                                 }
                             }
                         }
@@ -409,7 +409,7 @@ public class UIRoleCtrl : MonoBehaviour
                                 {
                                     isLeftMove = false;
                                     isContinue = false;
-                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)EventEnum.StopRoleBreath, this));
+                                    MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_GUIDE_CONTINUE, this));
                                 }
                             }
                         }

@@ -22,12 +22,12 @@ public class UISettlement : MonoBehaviour
         rewardNum = bg.Find("RewardNum/Num").GetComponent<Text>();
         reward = bg.Find("Reward").GetComponent<Image>();
         //关卡结算
-        MessageDispatch.GetInstance().AddMsgListener((int)MLProtocal.UISettlement, OnEndSettleMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_END_SETTLE, OnEndSettleMsg);
     }
     void OnDestroy()
     {
         //关卡结算
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)MLProtocal.UISettlement, OnEndSettleMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_END_SETTLE, OnEndSettleMsg);
     }
     void Start()
     {
@@ -40,7 +40,7 @@ public class UISettlement : MonoBehaviour
     {
         SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.Btn);
         this.selfTran.gameObject.SetActive(false);
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.DreamPanelActive, this));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_INITGAME_MSG, this));
     }
     public void OnShow()
     {
@@ -50,7 +50,7 @@ public class UISettlement : MonoBehaviour
         rewardNum.text = ControlCenter.GetInstance().goldTemp.ToString();
         int goldValue = ControlCenter.GetInstance().goldTotal;
         ToolsManager.SaveData("GoldNum", goldValue);
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.UIGameEndProtocal, this, false));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GAME_NUM, this, false));
     }
     //关卡结算计算当前得分和历史最高得分
     void OnEndSettleMsg(NotifyEvent evt)

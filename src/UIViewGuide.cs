@@ -24,11 +24,11 @@ public class UIViewGuide : MonoBehaviour
             guideTran[i] = transform.Find("Guide" + i);
             guideTran[i].gameObject.SetActive(false);
         }
-        MessageDispatch.GetInstance().AddMsgListener((int)MLProtocal.UIGuideView, OnGuideViewMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_GUIDE_VIEW, OnGuideViewMsg);
     }
     void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)MLProtocal.UIGuideView, OnGuideViewMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_GUIDE_VIEW, OnGuideViewMsg);
     }
     void Start()
     {
@@ -65,7 +65,7 @@ public class UIViewGuide : MonoBehaviour
     {
         guideTran[index].gameObject.SetActive(false);
         index++;
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.UIGuideView, this));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_GUIDE_VIEW, this));
     }
     //隐藏食物指引
     public void OnHideFood()
@@ -87,6 +87,6 @@ public class UIViewGuide : MonoBehaviour
         click.gameObject.SetActive(false);
         guideTran[index].gameObject.SetActive(false);
         index++;
-        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)MLProtocal.UIGuideView, this));
+        MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_GUIDE_VIEW, this));
     }
 }
