@@ -287,6 +287,7 @@ namespace UnityEngine
             if (newParent != null)
             {
                 newParent.children.Add(this);
+                Engine.roots.Remove(gameObject);
             }
         }
 

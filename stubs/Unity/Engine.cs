@@ -168,6 +168,7 @@ namespace UnityEngine
             bool wasLoading = loading;
             loading = false;
             GameObject copy = CopyTree(source, map);
+            copy.name += "(Clone)";
             loading = wasLoading;
             foreach (KeyValuePair<Object, Object> pair in map.ToArray())
             {
@@ -238,21 +239,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A path from a scene root; a part "#n" takes the n-th child, for children that share a name.</summary>
         internal static Transform FindPath(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            foreach (GameObject root in roots)
+            string[] parts = path.Split('/');
+            Transform current = roots.Select(r => r.transform).FirstOrDefault(r => r.name == parts[0]);
+            for (int i = 1; i < parts.Length && current != null; i++)
             {
-                if (root.name == parts[0])
-                {
-                    Transform found = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
+                int index;
+                current = parts[i].StartsWith("#") && int.TryParse(parts[i].Substring(1), out index) && index < current.childCount
+                    ? current.GetChild(index) : current.Find(parts[i]);
             }
-            return null;
+            return current;
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
@@ -501,9 +499,11 @@ namespace UnityEngine
                 }
             }
             text.AppendLine(line.ToString());
-            foreach (Transform child in t.children)
+            for (int i = 0; i < t.childCount; i++)
             {
-                Dump(child, path + "/" + child.name, text);
+                Transform child = t.GetChild(i);
+                bool shared = t.children.Count(c => c.name == child.name) > 1;
+                Dump(child, path + "/" + (shared ? "#" + i : child.name), text);
             }
         }
     }

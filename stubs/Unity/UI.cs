@@ -146,6 +146,12 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>While shown, keeps one of its toggles on: turning one on turns the others off.</summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+    }
+
     public class Toggle : MonoBehaviour, IShown
     {
         public class ToggleEvent : UnityEvent<bool>
@@ -153,6 +159,7 @@ namespace UnityEngine.UI
         }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
         private bool on;
 
         /// <summary>A changed value fires onValueChanged.</summary>
@@ -161,10 +168,23 @@ namespace UnityEngine.UI
             get { return on; }
             set
             {
-                if (on != value)
+                bool grouped = group != null && group.isActiveAndEnabled && isActiveAndEnabled;
+                if (on == value || (grouped && !value && !group.allowSwitchOff))
                 {
-                    on = value;
-                    onValueChanged.Invoke(value);
+                    return;
+                }
+                on = value;
+                onValueChanged.Invoke(value);
+                if (grouped && value)
+                {
+                    foreach (Toggle other in group.GetComponentsInChildren<Toggle>())
+                    {
+                        if (other != this && other.group == group && other.on)
+                        {
+                            other.on = false;
+                            other.onValueChanged.Invoke(false);
+                        }
+                    }
                 }
             }
         }
