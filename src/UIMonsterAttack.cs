@@ -63,7 +63,7 @@ public class UIMonsterAttack : MonoBehaviour
     /// </summary>
     void MonsterStartAttack()
     {
-        int posIndex = ControlCenter.GetInstance().uiRoleCtrl[ControlCenter.GetInstance().roleIndex].curPosIndex;
+        int posIndex = ControlCenter.GetInstance().uiRoleCtrl[ControlCenter.GetInstance().usedRole].curPosIndex;
         ShowWarn(posIndex);
     }
 

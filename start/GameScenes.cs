@@ -126,6 +126,8 @@ public static class GameScenes
             Node(track, lanes[i], (i - 1) * 300, 0);
         }
 
+        // The achievement list starts before the lobby, whose first step 2 of a day shows its login row.
+        center.uiAchievement = BuildAchievement(canvas);
         BuildLobby(canvas);
         BuildCoast(canvas);
         center.obstacle = BuildObstacle(canvas);
@@ -146,7 +148,6 @@ public static class GameScenes
         BuildMonsterAttack(canvas);
         center.uiAsset = BuildAsset(canvas);
         center.uiReward = Find(canvas, "Bg/UIBg/UIReward").GetComponent<UIReward>();
-        center.uiAchievement = BuildAchievement(canvas);
         center.uiAD = BuildAD(canvas);
         center.uiShop = BuildShop(canvas);
         center.uiSet = BuildSet(canvas);
@@ -207,15 +208,18 @@ public static class GameScenes
         return tile;
     }
 
-    /// <summary>One item a lane: name, tag and height in the row; enemies are named Ci*, Ji* or To*.</summary>
+    /// <summary>
+    /// One item a lane: name, tag and height in the row; enemies are named Ci*, Ji* or To*. The
+    /// centre lane holds coins and props, the side lanes enemies, coins and oil.
+    /// </summary>
     static readonly string[][] rows =
     {
         new[] { "Ci1 Enemy 0", "Gold Gold -200|Gold Gold 0|Gold Gold 200", "Gold Gold 0" },
         new[] { "Gold Gold 0", "GoldHand GoldHand -200|Gold Gold 0|Gold Gold 200", "To1 Enemy 0" },
-        new[] { "Ji1 Enemy -200", "Invinclible Invinclible 0", "Ji2 Enemy 200" },
-        new[] { "Gold Gold 0", "Quick Quick 0|Gold Gold 200", "Ci2 Enemy 0" },
-        new[] { "To2 Enemy 0", "Gold Gold -200|Oil Oil 200", "Gold Gold 0" },
-        new[] { "Gold Gold 0", "Gold Gold 0", "To3 Enemy -200" },
+        new[] { "Ji1 Enemy -200", "Invinclible Invinclible 0", "Oil Oil 0" },
+        new[] { "Oil Oil 0", "Quick Quick 0|Gold Gold 200", "Ci2 Enemy 0" },
+        new[] { "To2 Enemy 0", "Gold Gold -200|Gold Gold 200", "Oil Oil 200" },
+        new[] { "Ji2 Enemy 200", "Gold Gold 0", "To3 Enemy -200" },
     };
 
     /// <summary>The guide rows Prefab/Obstacle0..7: the items Obstacle.LoadGuideObs looks up, and coins between.</summary>
