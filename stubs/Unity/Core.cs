@@ -250,11 +250,6 @@ namespace UnityEngine
             return children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (parentTransform == null)
@@ -375,11 +370,6 @@ namespace UnityEngine
         public static float deltaTime
         {
             get { return Engine.FrameTime; }
-        }
-
-        public static float time
-        {
-            get { return Engine.now; }
         }
     }
 

@@ -50,11 +50,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return a + (b - a) * t;
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("0.#") + ", " + y.ToString("0.#") + ", " + z.ToString("0.#") + ")";
-        }
     }
 
     public struct Color
@@ -91,7 +86,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 1080;
         public static int height = 1920;
     }
 

@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         File.Delete(prefsPath);
+        Assert.Empty(Engine.errors);
     }
 
     /// <summary>A start of the player: the saved preferences are read again and the scene loads.</summary>
