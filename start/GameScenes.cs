@@ -4,7 +4,6 @@
  * prefabs that Resources.Load and the inspector hand out. Placeholder layout: a 1080 x 1920
  * canvas, three lanes 300 apart, the track 400 above the bottom edge.
  */
-using System.Collections.Generic;
 using DG.Tweening;
 using DragonBones;
 using UnityEngine;
@@ -81,11 +80,6 @@ public static class GameScenes
         return go.transform;
     }
 
-    static Transform Find(Transform root, string path)
-    {
-        return root.Find(path);
-    }
-
     // ---- Loading ----
 
     static void BuildLoading()
@@ -147,7 +141,7 @@ public static class GameScenes
 
         BuildMonsterAttack(canvas);
         center.uiAsset = BuildAsset(canvas);
-        center.uiReward = Find(canvas, "Bg/UIBg/UIReward").GetComponent<UIReward>();
+        center.uiReward = canvas.Find("Bg/UIBg/UIReward").GetComponent<UIReward>();
         center.uiAD = BuildAD(canvas);
         center.uiShop = BuildShop(canvas);
         center.uiSet = BuildSet(canvas);
