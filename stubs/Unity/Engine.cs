@@ -178,10 +178,6 @@ namespace UnityEngine
                 }
             }
             copy.transform.Attach(parent);
-            if (loading && parent == null)
-            {
-                roots.Add(copy);
-            }
             AwakeTree(copy);
             return copy;
         }
