@@ -331,7 +331,7 @@ public class AchievementItem : MonoBehaviour {
             rewardNum.text = num.ToString();
         } else {
             ControlCenter.GetInstance().rewardCount++;
-            ToolsManager.SaveData<int>("RewardNum", ControlCenter.GetInstance().rewardCount);
+            ToolsManager.SaveData<int>("RewardCount", ControlCenter.GetInstance().rewardCount);
         }
     }
 

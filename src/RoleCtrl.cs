@@ -361,6 +361,7 @@ public class RoleCtrl : MonoBehaviour
         hurtAnim.runtimeAnimatorController = null;
         curImage.sprite = preSprite;
         healthInvinNum = ControlCenter.GetInstance().valueVariable.healthInvin;
+        isInvincilble = false;
         InitAnim();
     }
 

@@ -61,7 +61,7 @@ public class UIAchievement : MonoBehaviour {
 		ControlCenter.GetInstance().gameNum = ToolsManager.LoadData<int>("GameNum");
 		ControlCenter.GetInstance().gameTotalNum = ToolsManager.LoadData<int>("GameTotalNum");
 
-		ControlCenter.GetInstance().rewardCount = ToolsManager.LoadData<int>("RewardNum");
+		ControlCenter.GetInstance().rewardCount = ToolsManager.LoadData<int>("RewardCount");
 		ControlCenter.GetInstance().rewardTotalNum = ToolsManager.LoadData<int>("RewardTotalNum");
 	}
 

@@ -18,7 +18,7 @@ public class UIFood : MonoBehaviour
     private Text info;
     private int curRoleIndex; //当前使用角色
     private string[] infoStr;
-    private int curUnlockRoleIndex; //当前解锁的角色
+    private int curUnlockRoleIndex = 1; //当前解锁的角色
 
     void Awake()
     {

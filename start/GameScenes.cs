@@ -120,8 +120,10 @@ public static class GameScenes
             Node(track, lanes[i], (i - 1) * 300, 0);
         }
 
-        // The achievement list starts before the lobby, whose first step 2 of a day shows its login row.
+        // The achievement list and the view guide start before the lobby, whose Start shows the
+        // achievement's login row on a new day and posts the view guide's first step.
         center.uiAchievement = BuildAchievement(canvas);
+        center.uIViewGuide = BuildViewGuide(canvas);
         BuildLobby(canvas);
         BuildCoast(canvas);
         center.obstacle = BuildObstacle(canvas);
@@ -148,7 +150,6 @@ public static class GameScenes
         center.uiSettlement = BuildSettlement(canvas);
         center.uiFood = BuildFood(canvas, roles);
         center.uiGuide = BuildGuide(canvas);
-        center.uIViewGuide = BuildViewGuide(canvas);
     }
 
     static void BuildLobby(Transform canvas)
@@ -204,7 +205,7 @@ public static class GameScenes
 
     /// <summary>
     /// One item a lane: name, tag and height in the row; enemies are named Ci*, Ji* or To*. The
-    /// centre lane holds coins and props, the side lanes enemies, coins and oil.
+    /// centre lane holds coins, props and one oil, the side lanes enemies, coins and oil.
     /// </summary>
     static readonly string[][] rows =
     {
@@ -212,7 +213,7 @@ public static class GameScenes
         new[] { "Gold Gold 0", "GoldHand GoldHand -200|Gold Gold 0|Gold Gold 200", "To1 Enemy 0" },
         new[] { "Ji1 Enemy -200", "Invinclible Invinclible 0", "Oil Oil 0" },
         new[] { "Oil Oil 0", "Quick Quick 0|Gold Gold 200", "Ci2 Enemy 0" },
-        new[] { "To2 Enemy 0", "Gold Gold -200|Gold Gold 200", "Oil Oil 200" },
+        new[] { "To2 Enemy 0", "Gold Gold -200|Oil Oil 0|Gold Gold 200", "Oil Oil 200" },
         new[] { "Ji2 Enemy 200", "Gold Gold 0", "To3 Enemy -200" },
     };
 

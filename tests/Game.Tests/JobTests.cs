@@ -77,13 +77,22 @@ public class JobTests : GameTest
 
 public class JobTests2 : GameTest
 {
+    /// <summary>A round with the meat, whose health bonus takes the early centre oil, so the role stays in the centre.</summary>
+    private void StartMeatRound()
+    {
+        LaunchAfterGuides(0, 5);
+        ToolsManager.SaveData("Role0", (int)FoodState.USE);
+        ToolsManager.SaveData("Role1", (int)FoodState.USED);
+        Launch();
+        Click(Lobby + "StartBtn");
+    }
+
     [Fact]
     public void GoldHandDoublesCoinsWithItsMark()
     {
-        LaunchAfterGuides(0, 5);
-        Click(Lobby + "StartBtn");
-        WaitFor(() => Shown("Canvas/Egg/GoldHand"), 30);
-        Assert.True(At("Canvas/Egg/GetGold/Gold").gameObject.activeSelf);
+        StartMeatRound();
+        WaitFor(() => Shown("Canvas/Meat/GoldHand"), 30);
+        Assert.True(At("Canvas/Meat/GetGold/Gold").gameObject.activeSelf);
         int gold = Center.goldTotal;
         WaitFor(() => Center.goldTotal != gold, 10);
         Assert.Equal(gold + 2, Center.goldTotal);
@@ -122,12 +131,11 @@ public class JobTests2 : GameTest
     [Fact]
     public void MonsterWarnsOnTheRoleLaneAndSweepsItsFork()
     {
-        LaunchAfterGuides(0, 5);
-        Click(Lobby + "StartBtn");
+        StartMeatRound();
         Transform warn = At("Canvas/UIMonsterAttack/Left/Warn");
         Transform chaZi = At("Canvas/UIMonsterAttack/Left/ChaZi");
         WaitFor(() => warn.gameObject.activeInHierarchy, 20);
-        string lane = new[] { "Left", "Center", "Right" }[Center.uiRoleCtrl[0].curPosIndex];
+        string lane = new[] { "Left", "Center", "Right" }[Center.uiRoleCtrl[1].curPosIndex];
         Assert.Equal(lane, warn.parent.name);
         WaitFor(() => chaZi.gameObject.activeInHierarchy, 4);
         Assert.Equal(lane, chaZi.parent.name);

@@ -43,7 +43,7 @@ public class RuleTests : GameTest
     [Theory]
     [InlineData("1", "ADNum", "DisTotalNum", 80, "300")]
     [InlineData("3", "GameNum", "GameTotalNum", 40, "150")]
-    [InlineData("2", "RewardNum", "RewardTotalNum", 80, "250")]
+    [InlineData("2", "RewardCount", "RewardTotalNum", 80, "250")]
     public void CounterRewardsStopRisingAtTheirCap(string id, string countKey, string targetKey, int target, string reward)
     {
         LaunchWith((countKey, target), (targetKey, target));
@@ -64,10 +64,11 @@ public class RuleTests : GameTest
     [Fact]
     public void FinishedRoundsAndClaimedRewardsCountTowardAchievements()
     {
-        LaunchWith(("TimeIndex", 0), ("TimeNum", 0));
+        LaunchWith(("TimeIndex", 0), ("TimeNum", 0), ("RewardCount", 2));
         Engine.Wait(1.1f);
         Click(Lobby + "UIReward");
         Assert.Equal(1, ToolsManager.LoadData<int>("RewardNum"));
+        Assert.Equal(3, ToolsManager.LoadData<int>("RewardCount"));
         Click(Lobby + "StartBtn");
         Engine.Wait(1.6f);
         Swipe(true);
@@ -100,6 +101,11 @@ public class RuleTests : GameTest
         Click("Canvas/UIAD/Panel/AchievementBg/GetReward");
         Assert.Equal("4", ToolsManager.LoadData<string>("Achievement"));
         Assert.Equal((int)FoodState.USE, ToolsManager.LoadData<int>("Role1"));
+        Click(Lobby + "Save");
+        Click("Canvas/UIFood/Left");
+        Engine.Wait(0.5f);
+        Click("Canvas/UIFood/Right");
+        Assert.Equal("State0", At("Canvas/UIFood/State/StateImg").GetComponent<Image>().sprite.name);
     }
 
     [Fact]
@@ -196,6 +202,21 @@ public class RuleTests : GameTest
         role.OnTriggerEnter2D(Item("Row1/Right/To1"));
         Assert.Equal(0, role.Health);
         Assert.True(Shown("Canvas/Meat/Hurt"));
+    }
+
+    [Fact]
+    public void AnInvincibilityUnusedInARoundIsGoneInTheNext()
+    {
+        Launch();
+        Click(Lobby + "Open");
+        PlayGuideRound();
+        Click("Canvas/UISettlement/Bg/Return");
+        Engine.Wait(8); // the guide's quick runs out
+        Click(Lobby + "StartBtn");
+        RoleCtrl role = At("Canvas/Egg/Role").GetComponent<RoleCtrl>();
+        int health = role.Health;
+        role.OnTriggerEnter2D(Item("Row1/Right/To1"));
+        Assert.Equal(health - 1, role.Health);
     }
 
     [Fact]
