@@ -46,6 +46,14 @@ public abstract class GameTest : IDisposable
         Launch();
     }
 
+    /// <summary>A launch with the meat, whose health bonus is one, as the food in use.</summary>
+    protected void LaunchWithMeat()
+    {
+        ToolsManager.SaveData("Role0", (int)FoodState.USE);
+        ToolsManager.SaveData("Role1", (int)FoodState.USED);
+        Launch();
+    }
+
     /// <summary>The object at a path from a scene root; a part "#n" takes the n-th child.</summary>
     protected static Transform At(string path)
     {

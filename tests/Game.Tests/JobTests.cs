@@ -81,9 +81,7 @@ public class JobTests2 : GameTest
     private void StartMeatRound()
     {
         LaunchAfterGuides(0, 5);
-        ToolsManager.SaveData("Role0", (int)FoodState.USE);
-        ToolsManager.SaveData("Role1", (int)FoodState.USED);
-        Launch();
+        LaunchWithMeat();
         Click(Lobby + "StartBtn");
     }
 

@@ -169,9 +169,7 @@ public class RuleTests : GameTest
     private RoleCtrl StartMeatRound()
     {
         Launch();
-        ToolsManager.SaveData("Role0", (int)FoodState.USE);
-        ToolsManager.SaveData("Role1", (int)FoodState.USED);
-        Launch();
+        LaunchWithMeat();
         Click(Lobby + "Open");
         Click(Lobby + "StartBtn");
         WaitFor(() => Shown("Canvas/UIGuide/Guide0"), 8);
