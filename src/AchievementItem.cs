@@ -58,7 +58,7 @@ public class AchievementItem : MonoBehaviour {
     private int num;
     /// <summary>
     /// Stays -1 until InitDataPanel runs, so OnDestroy on a row that was never initialised matches
-    /// no case and removes nothing.
+    /// no case and removes only the reward listener.
     /// </summary>
     private int contentType = -1;
     /// <summary>
@@ -87,7 +87,9 @@ public class AchievementItem : MonoBehaviour {
     }
 
     private void OnDestroy() {
-        // Removes only the progress listener that InitDataPanel added for this content type.
+        // Removes the reward listener that Awake added and the progress listener that
+        // InitDataPanel added for this content type.
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.ACHIEVEMENT_GET_REWARD, OnGetRewardMsg);
         switch (contentType) {
             case (int)AchievementContentType.HIGH_METRES:
                 MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.ACHIEVEMENT_HIGH_METRES, OnFlushHighMetresMsg);
@@ -100,6 +102,9 @@ public class AchievementItem : MonoBehaviour {
                 break;
             case (int)AchievementContentType.GAME_NUM:
                 MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.ACHIEVEMENT_GAME_NUM, OnFlushGameNumMsg);
+                break;
+            case (int)AchievementContentType.GET_CUCUMBER:
+                MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.ACHIEVEMENT_CUCUMENT, OnGetCucumentMsg);
                 break;
         }
     }

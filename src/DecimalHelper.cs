@@ -19,7 +19,7 @@ public static class DecimalHelper
     public static decimal CutDecimalWithN(decimal d, int n)
     {
         string f = d.ToString();
-        int index = f.IndexOf(".");
+        int index = f.IndexOf(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
         // With no point or too few digits, formatting only pads zeros, e.g. 3.1 with n = 2 becomes
         // "3.10".
         if (index == -1 || f.Length < index + n + 1)

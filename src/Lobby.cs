@@ -207,6 +207,7 @@ public class Lobby : MonoBehaviour {
 
 	private void PanelEnableCtrl(bool isEnable)
 	{
+		startBtn.enabled = isEnable;
 		shopBtn.enabled = isEnable;
 		rewardBtn.enabled = isEnable;
 		achieveBtn.enabled = isEnable;

@@ -18,6 +18,11 @@ public class MonsterCtrl : MonoBehaviour
         MessageDispatch.GetInstance().AddMsgListener(23, OnPauseMsg);
     }
 
+    private void OnDestroy()
+    {
+        MessageDispatch.GetInstance().RemoveNormalMsgListener(23, OnPauseMsg);
+    }
+
     private void Start()
     {
         transform.position = startPos.position;

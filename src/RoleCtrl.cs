@@ -413,6 +413,7 @@ public class RoleCtrl : MonoBehaviour
     /// </summary>
     void PlayGetGoldAnim()
     {
+        getGold.DOKill();
         getGold.localPosition = resetPos;
         getGold.gameObject.SetActive(true);
 

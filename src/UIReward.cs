@@ -89,6 +89,7 @@ public class UIReward : MonoBehaviour
         }
         PlayAnim(RewardAnim.Idel);
         word.gameObject.SetActive(false);
+        CancelInvoke("TimeCtrl");
         InvokeRepeating("TimeCtrl", 0f, 1f);
     }
 
@@ -100,7 +101,7 @@ public class UIReward : MonoBehaviour
         if (saveDay == 0)//删除时间数据
         {
             ToolsManager.ClearData("TimeIndex");
-            saveDay = DateTime.Now.Day;
+            saveDay = (DateTime.Now - DateTime.MinValue).Days;
             ToolsManager.SaveData("DayTime", saveDay);//保存今日
             ControlCenter.GetInstance().uiAchievement.GetItemList()[0].gameObject.SetActive(true);
             ToolsManager.SaveData("DayLogin", 0);//重置天数登录奖励数量，重新计算
@@ -108,6 +109,7 @@ public class UIReward : MonoBehaviour
         }
         OnInit();
         //检测当天时间是否发生了改变
+        CancelInvoke("OnCheckTime");
         this.InvokeRepeating("OnCheckTime", 0f, 60f);
     }
 
@@ -116,13 +118,15 @@ public class UIReward : MonoBehaviour
     void OnCheckTime()
     {
         int nowHour = DateTime.Now.Hour;
-        int nowDay = DateTime.Now.Day;
+        int nowDay = (DateTime.Now - DateTime.MinValue).Days;
         if (nowDay != saveDay)
         {
             if (nowHour >= ControlCenter.GetInstance().valueVariable.updateTime)//如果>=今日更新时间，如果刚刚更新当天就取消任务
             {
                 CancelInvoke("TimeCtrl");
                 CancelInvoke("OnCheckTime");
+                CancelInvoke("WordCtrl");
+                isGetReward = false;
 
                 int dayTotalTime = ToolsManager.LoadData<int>("DayTotalTime") + 1;//登录时间，天数累加1
                 ToolsManager.SaveData("DayTotalTime", dayTotalTime);

@@ -82,6 +82,12 @@ namespace DG.Tweening
         {
             return Start(target, new Vector3(0, endValue, 0), duration, true, true);
         }
+
+        /// <summary>Stops the target's tweens where they are, without their callbacks.</summary>
+        public static int DOKill(this Component target)
+        {
+            return Engine.tweens.RemoveAll(t => t.target == target.transform);
+        }
     }
 
     public static class TweenSettingsExtensions

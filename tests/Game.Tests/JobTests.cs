@@ -48,6 +48,7 @@ public class JobTests : GameTest
     {
         LaunchAfterGuides(0, 5);
         Click(Lobby + "StartBtn");
+        Assert.Equal(Lobby + "StartBtn is disabled", Engine.Click(Lobby + "StartBtn"));
         Engine.Wait(0.4f);
         Assert.Equal(5, Center.strengthTotal);
         Engine.Wait(0.2f);
