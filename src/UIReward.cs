@@ -89,7 +89,6 @@ public class UIReward : MonoBehaviour
         }
         PlayAnim(RewardAnim.Idel);
         word.gameObject.SetActive(false);
-        CancelInvoke("TimeCtrl");
         InvokeRepeating("TimeCtrl", 0f, 1f);
     }
 
@@ -107,9 +106,10 @@ public class UIReward : MonoBehaviour
             ToolsManager.SaveData("DayLogin", 0);//重置天数登录奖励数量，重新计算
             ToolsManager.SaveData("DayTotalTime", 1);//重置天数
         }
+        CancelInvoke("TimeCtrl");
+        CancelInvoke("OnCheckTime");
         OnInit();
         //检测当天时间是否发生了改变
-        CancelInvoke("OnCheckTime");
         this.InvokeRepeating("OnCheckTime", 0f, 60f);
     }
 
