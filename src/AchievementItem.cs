@@ -245,7 +245,7 @@ public class AchievementItem : MonoBehaviour {
 
     private void OnFlushADNumMsg(NotifyEvent evt) {
         // Argument 0 is the bool: true redraws the row, false counts one more watched ad.
-        bool b = (bool)((object[])evt.arguments)[0];
+        bool b = (bool)evt.arguments[0];
         int totalAd = ControlCenter.GetInstance().adTotalNum;
         int ad = ControlCenter.GetInstance().adNum;
         // With no ads counted, the target resets to the first tier of 5 and is saved.
@@ -278,7 +278,7 @@ public class AchievementItem : MonoBehaviour {
     }
 
     private void OnFlushGameNumMsg(NotifyEvent evt) {
-        bool b = (bool)((object[])evt.arguments)[0];
+        bool b = (bool)evt.arguments[0];
         int totalAd = ControlCenter.GetInstance().gameTotalNum;
         int ad = ControlCenter.GetInstance().gameNum;
         // Same flow as the ad counter, but with tiers of 4; no games counted resets the target to
@@ -310,7 +310,7 @@ public class AchievementItem : MonoBehaviour {
     }
 
     private void OnFlushRewardNumMsg(NotifyEvent evt) {
-        bool b = (bool)((object[])evt.arguments)[0];
+        bool b = (bool)evt.arguments[0];
         int total = ControlCenter.GetInstance().rewardTotalNum;
         int count = ControlCenter.GetInstance().rewardCount;
         // With no rewards counted, the target restarts at 5 and is saved.

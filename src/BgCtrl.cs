@@ -139,7 +139,7 @@ public class BgCtrl:MonoBehaviour
 
     void OnPauseMsg(NotifyEvent evt)
     {
-        bool isPause = (bool)((object[])evt.arguments)[0];
+        bool isPause = (bool)evt.arguments[0];
 
         isBgAction = !isPause;
     }

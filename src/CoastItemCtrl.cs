@@ -92,7 +92,7 @@ public class CoastItemCtrl : MonoBehaviour {
     }
 
     private void OnPauseMsg(NotifyEvent evt) {
-        bool b = (bool)((object[])evt.arguments)[0];
+        bool b = (bool)evt.arguments[0];
         isStart = !b;
         isStartGame = !b;
     }

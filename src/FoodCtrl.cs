@@ -42,7 +42,7 @@ public class FoodCtrl : MonoBehaviour {
     private void OnFlushColorMsg(NotifyEvent evt) {
         // Argument 0 is the selected slot index, and every other slot is greyed. For example,
         // index 2 leaves only the slot with posIndex 2 white.
-        int showIndex = (int)((object[])evt.arguments)[0];
+        int showIndex = (int)evt.arguments[0];
         if (posIndex == showIndex) {
             role.color = Color.white;
             img.color = Color.white;

@@ -246,7 +246,7 @@ public class Lobby : MonoBehaviour {
 	{
 		// Expects the arguments to be an object array whose first item is a boxed int; otherwise
 		// the casts throw.
-		int redPointType = (int)((object[])evt.arguments)[0];
+		int redPointType = (int)evt.arguments[0];
 	}
 	void LogoPlay()
 	{

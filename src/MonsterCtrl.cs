@@ -57,7 +57,7 @@ public class MonsterCtrl : MonoBehaviour
     //暂停游戏 收到暂停信息
     private void OnPauseMsg(NotifyEvent evt)
     {
-        var arg = (bool) ((object[])evt.arguments)[0];
+        var arg = (bool) evt.arguments[0];
         if (arg)
         {
             uac.animation.Stop(null);

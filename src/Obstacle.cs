@@ -155,7 +155,7 @@ public class Obstacle : MonoBehaviour
     void OnPauseMsg(NotifyEvent evt)
     {
         
-        bool isPause = (bool)((object[])evt.arguments)[0];
+        bool isPause = (bool)evt.arguments[0];
         if (isPause)
         {
             ControlCenter.GetInstance().uiGuide.CtrlGuide(ControlCenter.GetInstance().curObs, true);

@@ -129,7 +129,7 @@ public class ObstacleInit : MonoBehaviour {
 
     private void OnPauseMsg(NotifyEvent evt) {
         if (isGuide == 0 && isAlyStart) {
-            bool b = (bool)((object[])evt.arguments)[0];
+            bool b = (bool)evt.arguments[0];
             isStart = !b;
         }
     }

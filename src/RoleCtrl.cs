@@ -54,7 +54,7 @@ public class RoleCtrl : MonoBehaviour
 
         getGold = transform.parent.Find("GetGold"); //获取金币动画
 
-        goldx2 = getGold.transform.Find("Gold"); //获取双倍的动画
+        goldx2 = getGold.Find("Gold"); //获取双倍的动画
 
         goldHand = transform.parent.Find("GoldHand"); //金币手动画
 
@@ -62,7 +62,7 @@ public class RoleCtrl : MonoBehaviour
 
         healthInvin = transform.parent.Find("HealthInvin"); //血量无敌动画
 
-        goldx3 = getGold.transform.Find("Goldx3");
+        goldx3 = getGold.Find("Goldx3");
 
         hurtAnim = hurt.GetComponent<Animator>(); //受伤的动画控制
 

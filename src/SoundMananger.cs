@@ -20,12 +20,7 @@ public class SoundMananger :MonoBehaviour
     void Awake()
     {
         Instance = this;
-        var tempArr = transform.GetComponentsInChildren<AudioSource>();
-        audioSourcesArray = new AudioSource[tempArr.Length];
-        for (int index = 0; index < audioSourcesArray.Length; index++)
-        {
-            audioSourcesArray[index] = tempArr[index];
-        }
+        audioSourcesArray = transform.GetComponentsInChildren<AudioSource>();
 	}
 
     /// <summary>

@@ -85,7 +85,7 @@ public class UIAsset : MonoBehaviour
 
 	void OnStepMsg(NotifyEvent evt)
 	{
-		int step = (int)((object[])evt.arguments)[0];
+		int step = (int)evt.arguments[0];
 		if (step == 0)
 		{
 			//隐藏资产

@@ -196,7 +196,7 @@ public class UIFood : MonoBehaviour
         MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_FOOD_COLOR, this, curCenterIndex));
         for (int i = 0; i < roleItem.Length; i++)
         {
-            roleItem[i].GetComponent<FoodCtrl>().FlushState();
+            roleItem[i].FlushState();
         }
         OnShowContent(curCenterIndex);
         CarouselView.GetInstance().Init();

@@ -108,7 +108,7 @@ public class UIRoleCtrl : MonoBehaviour
             return;
         }
 
-        int tempId = (int)((object[])evt.arguments)[0];
+        int tempId = (int)evt.arguments[0];
 
         if (tempId == 0)
         {
@@ -503,7 +503,7 @@ public class UIRoleCtrl : MonoBehaviour
             return;
         }
 
-        bool isPause = (bool)((object[])evt.arguments)[0];
+        bool isPause = (bool)evt.arguments[0];
 
         roleCtrl.transform.GetComponent<Animator>().enabled = !isPause;
     }
@@ -515,13 +515,10 @@ public class UIRoleCtrl : MonoBehaviour
             return;
         }
 
-        bool isAction = (bool)((object[])evt.arguments)[0];
-        isGameAction = isAction;
+        isGameAction = (bool)evt.arguments[0];
 
-        bool isLeft = (bool)((object[])evt.arguments)[1];
-        isLeftMove = isLeft;
+        isLeftMove = (bool)evt.arguments[1];
 
-        bool isRight = (bool)((object[])evt.arguments)[2];
-        isRightMove = isRight;
+        isRightMove = (bool)evt.arguments[2];
     }
 }

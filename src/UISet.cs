@@ -55,7 +55,7 @@ public class UISet : MonoBehaviour
     //音效打开或关闭
     void OnVoiceChange(bool isOn)
     {
-        SoundMananger.Instance.OnControlVoice(isOn ? false : true);
+        SoundMananger.Instance.OnControlVoice(!isOn);
         if (isOn)
         {
             ToolsManager.SaveData("Voice", 0);

@@ -48,15 +48,14 @@ public class UISettlement : MonoBehaviour
         //播放结束动画
         SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.GameEnd);
         rewardNum.text = ControlCenter.GetInstance().goldTemp.ToString();
-        int goldValue = ControlCenter.GetInstance().goldTotal;
-        ToolsManager.SaveData("GoldNum", goldValue);
+        ToolsManager.SaveData("GoldNum", ControlCenter.GetInstance().goldTotal);
         MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GAME_NUM, this, false));
     }
     //关卡结算计算当前得分和历史最高得分
     void OnEndSettleMsg(NotifyEvent evt)
     {
-        int curTime = (int)((object[])evt.arguments)[0];//当前时间
-        int higTime = (int)((object[])evt.arguments)[1];//历史最高时间
+        int curTime = (int)evt.arguments[0];//当前时间
+        int higTime = (int)evt.arguments[1];//历史最高时间
         if (curTime == higTime)
         {
             higNum.transform.parent.gameObject.SetActive(true);

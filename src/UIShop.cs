@@ -45,13 +45,13 @@ public class UIShop : MonoBehaviour
 
     void OnGoldChanged(bool isOn)
     {
-        goldPanel.gameObject.SetActive(isOn);
+        goldPanel.SetActive(isOn);
         goldBg.SetActive(!isOn);
         goldCheck.SetActive(isOn);
     }
     void OnStrengthChanged(bool isOn)
     {
-        strengthPanel.gameObject.SetActive(isOn);
+        strengthPanel.SetActive(isOn);
         strengthBg.SetActive(!isOn);
         strengthCheck.SetActive(isOn);
     }
