@@ -149,7 +149,7 @@ public class AchievementItem : MonoBehaviour {
                 // The row is already claimable when the saved DayTotalTime is 2 or more. For
                 // example, 3 shows the button, while 1 leaves it hidden until the
                 // ACHIEVEMENT_CUCUMENT message arrives.
-                int dayTotalTime = ToolsManager.LoadData<int>("DayTotalTime");
+                int dayTotalTime = ToolsManager.LoadData<int>(Constant.PREFS_DAY_TOTAL_TIME);
                 if (dayTotalTime >= 2) {
                     getReward.gameObject.SetActive(true);
                 }
@@ -161,7 +161,7 @@ public class AchievementItem : MonoBehaviour {
         // The row with id "0" stays hidden once DayLogin has been saved as 1, which is what
         // claiming a login row does.
         if (id == "0") {
-            int login = ToolsManager.LoadData<int>("DayLogin");
+            int login = ToolsManager.LoadData<int>(Constant.PREFS_DAY_LOGIN);
             if (login == 1) {
                 gameObject.SetActive(false);
             }
@@ -189,24 +189,24 @@ public class AchievementItem : MonoBehaviour {
                     // Raising the target by 5 starts the next tier. The ad target is saved under
                     // the DisTotalNum key, and the refresh posted with true then redraws the bar
                     // against the new target and recomputes the reward.
-                    ControlCenter.GetInstance().adTotalNum += 5;
-                    ToolsManager.SaveData<int>("DisTotalNum", ControlCenter.GetInstance().adTotalNum);
+                    ControlCenter.GetInstance().adTotalNum += Constant.AdStepNum;
+                    ToolsManager.SaveData<int>(Constant.PREFS_AdTotalNum, ControlCenter.GetInstance().adTotalNum);
                     getReward.gameObject.SetActive(false);
                     MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_AD_NUM, this, true));
                     break;
                 case (int)AchievementContentType.GAME_NUM:
                     // Raises the game target by one tier of 4, then refreshes with true so the bar
                     // and reward follow the new target.
-                    ControlCenter.GetInstance().gameTotalNum += 4;
-                    ToolsManager.SaveData<int>("GameTotalNum", ControlCenter.GetInstance().gameTotalNum);
+                    ControlCenter.GetInstance().gameTotalNum += Constant.gameStepNum;
+                    ToolsManager.SaveData<int>(Constant.PREFS_GAMETotal_NUM, ControlCenter.GetInstance().gameTotalNum);
                     getReward.gameObject.SetActive(false);
                     MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GAME_NUM, this, true));
                     break;
                 case (int)AchievementContentType.REWARD_NUM:
                     // Raises the reward-count target by one tier of 5, then refreshes with true so
                     // the bar and reward follow the new target.
-                    ControlCenter.GetInstance().rewardTotalNum += 5;
-                    ToolsManager.SaveData<int>("RewardTotalNum", ControlCenter.GetInstance().rewardTotalNum);
+                    ControlCenter.GetInstance().rewardTotalNum += Constant.rewardStepNum;
+                    ToolsManager.SaveData<int>(Constant.PREFS_REWARD_Total_NUM, ControlCenter.GetInstance().rewardTotalNum);
                     getReward.gameObject.SetActive(false);
                     MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_REWARD_NUM, this, true));
                     break;
@@ -216,7 +216,7 @@ public class AchievementItem : MonoBehaviour {
                 case (int)AchievementContentType.LOGIN_DAY:
                     // Saving DayLogin as 1 also keeps the id "0" row hidden on later InitDataPanel
                     // calls.
-                    ToolsManager.SaveData<int>("DayLogin", 1);
+                    ToolsManager.SaveData<int>(Constant.PREFS_DAY_LOGIN, 1);
                     gameObject.SetActive(false);
                     break;
                 case (int)AchievementContentType.GET_CUCUMBER:
@@ -234,12 +234,12 @@ public class AchievementItem : MonoBehaviour {
     /// stored "35" plus id "7" becomes "357".
     /// </summary>
     private void OnSaveComplete() {
-        string str = ToolsManager.LoadData<string>("Achievement");
+        string str = ToolsManager.LoadData<string>(Constant.PREFS_ACHIEVEMENT);
         // A missing key is treated as an empty string.
         if (str == null) {
             str = string.Empty;
         }
-        ToolsManager.SaveData<string>("Achievement", str + id);
+        ToolsManager.SaveData<string>(Constant.PREFS_ACHIEVEMENT, str + id);
         gameObject.SetActive(false);
     }
 
@@ -250,9 +250,9 @@ public class AchievementItem : MonoBehaviour {
         int ad = ControlCenter.GetInstance().adNum;
         // With no ads counted, the target resets to the first tier of 5 and is saved.
         if (ad == 0) {
-            totalAd = 5;
-            ControlCenter.GetInstance().adTotalNum = 5;
-            ToolsManager.SaveData<int>("DisTotalNum", ControlCenter.GetInstance().adTotalNum);
+            totalAd = Constant.AdStepNum;
+            ControlCenter.GetInstance().adTotalNum = Constant.AdStepNum;
+            ToolsManager.SaveData<int>(Constant.PREFS_AdTotalNum, ControlCenter.GetInstance().adTotalNum);
         }
         if (b) {
             // Below the target the bar shows the fraction, e.g. 3 of 5 fills 0.6. At or above the
@@ -265,15 +265,15 @@ public class AchievementItem : MonoBehaviour {
             }
             // The reward grows by 20 for each tier above the first, capped at ten steps. A target
             // of 15 gives n = 2 and a reward of 140; a target of 55 or more gives 300.
-            int n = totalAd / 5 - 1;
-            if (n >= 10) {
-                n = 10;
+            int n = totalAd / Constant.AdStepNum - 1;
+            if (n >= Constant.AdMaxStep) {
+                n = Constant.AdMaxStep;
             }
-            num = 100 + 20 * n;
+            num = Constant.AdStartGold + Constant.AdStepGold * n;
             rewardNum.text = num.ToString();
         } else {
             ControlCenter.GetInstance().adNum++;
-            ToolsManager.SaveData<int>("ADNum", ControlCenter.GetInstance().adNum);
+            ToolsManager.SaveData<int>(Constant.PREFS_AD_NUM, ControlCenter.GetInstance().adNum);
         }
     }
 
@@ -284,9 +284,9 @@ public class AchievementItem : MonoBehaviour {
         // Same flow as the ad counter, but with tiers of 4; no games counted resets the target to
         // 4.
         if (ad == 0) {
-            totalAd = 4;
-            ControlCenter.GetInstance().gameTotalNum = 4;
-            ToolsManager.SaveData<int>("GameTotalNum", ControlCenter.GetInstance().gameTotalNum);
+            totalAd = Constant.gameStepNum;
+            ControlCenter.GetInstance().gameTotalNum = Constant.gameStepNum;
+            ToolsManager.SaveData<int>(Constant.PREFS_GAMETotal_NUM, ControlCenter.GetInstance().gameTotalNum);
         }
         if (b) {
             if (ad < totalAd) {
@@ -297,15 +297,15 @@ public class AchievementItem : MonoBehaviour {
             }
             // A target of 8 gives n = 1 and a reward of 50. The cap of six steps is reached at
             // target 28, topping out at 150.
-            int n = totalAd / 4 - 1;
-            if (n >= 6) {
-                n = 6;
+            int n = totalAd / Constant.gameStepNum - 1;
+            if (n >= Constant.gameMaxStep) {
+                n = Constant.gameMaxStep;
             }
-            num = 30 + 20 * n;
+            num = Constant.gameStartGold + Constant.gameStepGold * n;
             rewardNum.text = num.ToString();
         } else {
             ControlCenter.GetInstance().gameNum++;
-            ToolsManager.SaveData<int>("GameNum", ControlCenter.GetInstance().gameNum);
+            ToolsManager.SaveData<int>(Constant.PREFS_GAME_NUM, ControlCenter.GetInstance().gameNum);
         }
     }
 
@@ -315,9 +315,9 @@ public class AchievementItem : MonoBehaviour {
         int count = ControlCenter.GetInstance().rewardCount;
         // With no rewards counted, the target restarts at 5 and is saved.
         if (count == 0) {
-            total = 5;
-            ControlCenter.GetInstance().rewardTotalNum = 5;
-            ToolsManager.SaveData<int>("RewardTotalNum", ControlCenter.GetInstance().rewardTotalNum);
+            total = Constant.rewardStepNum;
+            ControlCenter.GetInstance().rewardTotalNum = Constant.rewardStepNum;
+            ToolsManager.SaveData<int>(Constant.PREFS_REWARD_Total_NUM, ControlCenter.GetInstance().rewardTotalNum);
         }
         if (b) {           
             if (count < total) {
@@ -328,11 +328,11 @@ public class AchievementItem : MonoBehaviour {
             }
             // A target of 10 gives n = 1 and a reward of 70. From target 55 upward the reward
             // stays at 250.
-            int n = total / 5 - 1;
-            if (n >= 10) {
-                n = 10;
+            int n = total / Constant.rewardStepNum - 1;
+            if (n >= Constant.rewardMaxStep) {
+                n = Constant.rewardMaxStep;
             }
-            num = 50 + 20 * n;
+            num = Constant.rewardStartGold + Constant.rewardStepGold * n;
             rewardNum.text = num.ToString();
         } else {
             ControlCenter.GetInstance().rewardCount++;

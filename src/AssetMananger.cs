@@ -17,7 +17,7 @@ public class AssetMananger
         }
         else
         {
-            icon = Resources.Load<Sprite>("Texture/State/State" + state);
+            icon = Resources.Load<Sprite>(Constant.Pos_Role_State + state);
             roleState.Add(state, icon);
         }
 
@@ -34,7 +34,7 @@ public class AssetMananger
         }
         else
         {
-            icon = Resources.Load<Sprite>("Texture/RewardIcon/Icon" + index);
+            icon = Resources.Load<Sprite>(Constant.URL_REWARD_ICON + index);
             rewardIcon.Add(index, icon);
         }
 
@@ -50,7 +50,7 @@ public class AssetMananger
         GameObject[] loads = new GameObject[8];
         for(int i=0;i<8;i++)
         {
-            loads[i] = Resources.Load<GameObject>("Prefab/Obstacle" + i);
+            loads[i] = Resources.Load<GameObject>(Constant.URL_GUIDE_OBS + i);
         }
 
         return loads;

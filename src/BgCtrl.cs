@@ -52,7 +52,7 @@ public class BgCtrl:MonoBehaviour
         startPos = coastBg.localPosition;
         endPos = new Vector3(coastBg.position.x,(-coastY/3+canvasY)*canvasScale,0);
 
-        disMax = ToolsManager.LoadData<int>("DisMax");
+        disMax = ToolsManager.LoadData<int>(Constant.PREFS_DIS_MAX);
         ControlCenter.GetInstance().higtMetres = disMax;
     }
 
@@ -120,7 +120,7 @@ public class BgCtrl:MonoBehaviour
         {
             disMax = disNum;
             ControlCenter.GetInstance().higtMetres = disMax;
-            ToolsManager.SaveData<int>("DisMax", disMax);
+            ToolsManager.SaveData<int>(Constant.PREFS_DIS_MAX, disMax);
         }
 
         MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_END_SETTLE, this, disNum, disMax));

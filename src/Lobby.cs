@@ -76,7 +76,7 @@ public class Lobby : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		content.text = "有宝贝";
+		content.text = Constant.CON_HAVE_TREASURE;
 		startBtn.onClick.AddListener (OnStartClick);
 		openBtn.onClick.AddListener (OnOpenClick);
 		shopBtn.onClick.AddListener (OnShopClick);
@@ -87,7 +87,7 @@ public class Lobby : MonoBehaviour {
 		// This local shadows the step field; Step0 and Step2 set the field. A saved 1 is treated
 		// like 0, so Step0 saves 0 and an unfinished guide starts over; other values take neither
 		// branch.
-		int step = ToolsManager.LoadData<int> ("Step");
+		int step = ToolsManager.LoadData<int> (Constant.PREFS_STEP);
 		switch (step) {
 		case 0:
 		case 1:
@@ -98,16 +98,15 @@ public class Lobby : MonoBehaviour {
 			break;
 		}
 		// Every launch before the guide reaches step 2 seeds and saves 200 gold and 11 energy,
-		// overwriting earlier totals; only step 2 loads the saved ones. The key "EneryNum" must
-		// match the one written in WaitTimeStart.
+		// overwriting earlier totals; only step 2 loads the saved ones.
 		if (step != 2) {
-			ControlCenter.GetInstance ().goldTotal = 200;
-			ControlCenter.GetInstance ().strengthTotal = 11;
-			ToolsManager.SaveData<int> ("GoldNum", ControlCenter.GetInstance ().goldTotal);
-			ToolsManager.SaveData<int> ("EneryNum", ControlCenter.GetInstance ().strengthTotal);
+			ControlCenter.GetInstance ().goldTotal = Constant.VALUE_INIT_GOLD;
+			ControlCenter.GetInstance ().strengthTotal = Constant.VALUE_INIT_ENERY;
+			ToolsManager.SaveData<int> (Constant.PREFS_GOLD, ControlCenter.GetInstance ().goldTotal);
+			ToolsManager.SaveData<int> (Constant.PREFS_ENERY, ControlCenter.GetInstance ().strengthTotal);
 		} else {
-			ControlCenter.GetInstance ().goldTotal = ToolsManager.LoadData<int> ("GoldNum");
-			ControlCenter.GetInstance ().strengthTotal = ToolsManager.LoadData<int> ("EneryNum");
+			ControlCenter.GetInstance ().goldTotal = ToolsManager.LoadData<int> (Constant.PREFS_GOLD);
+			ControlCenter.GetInstance ().strengthTotal = ToolsManager.LoadData<int> (Constant.PREFS_ENERY);
 		}
 		// Posted after the totals are set, so listeners show the new values.
 		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
@@ -116,8 +115,8 @@ public class Lobby : MonoBehaviour {
 	}
 	private void OnSoundInit()
 	{
-		int musicToolValue = ToolsManager.LoadData<int> ("Sound");
-		int voiceToolValue = ToolsManager.LoadData<int> ("Voice");
+		int musicToolValue = ToolsManager.LoadData<int> (Constant.PREFS_SOUND);
+		int voiceToolValue = ToolsManager.LoadData<int> (Constant.PREFS_VOICE);
 		// A stored 0 means music on.
 		if (musicToolValue == 0) {
 			SoundMananger.Instance.OnPlayBgMusic ();
@@ -157,7 +156,7 @@ public class Lobby : MonoBehaviour {
 	{
         // Hides the start button and every step-2 button, then posts Guide with argument 0.
         step = 0;
-		ToolsManager.SaveData<int> ("Step", step);
+		ToolsManager.SaveData<int> (Constant.PREFS_STEP, step);
 		startBtn.gameObject.SetActive (false);
 		Step2PanelCtrl (false);
 		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_STEP, this, 0));
@@ -167,7 +166,7 @@ public class Lobby : MonoBehaviour {
 		// Reached only from the Open button; it shows the start button and keeps the ad button
 		// hidden.
 		step = 1;
-		ToolsManager.SaveData<int> ("Step", step);
+		ToolsManager.SaveData<int> (Constant.PREFS_STEP, step);
 		RoleBg.SetActive (false);
 		openBtn.gameObject.SetActive (false);
 		startBtn.gameObject.SetActive (true);
@@ -180,14 +179,14 @@ public class Lobby : MonoBehaviour {
 		// Saving 2 makes later launches load their totals instead of seeding them. The guideView
 		// flag is copied into ControlCenter, where OnSaveClick reads it; a 0 there also posts
 		// InitRoleView.
-		ToolsManager.SaveData<int> ("Step", step);
+		ToolsManager.SaveData<int> (Constant.PREFS_STEP, step);
 		RoleBg.SetActive (false);
 		openBtn.gameObject.SetActive (false);
 		saveBtn.gameObject.SetActive (true);
 		Step2PanelCtrl (true);
 		startFinger.gameObject.SetActive (false);
 		ControlCenter.GetInstance ().uiReward.OnResetTime ();
-		ControlCenter.GetInstance ().isGuideView = ToolsManager.LoadData<int> ("guideView");
+		ControlCenter.GetInstance ().isGuideView = ToolsManager.LoadData<int> (Constant.PREFS_GUIDE_VIEW);
 		if (ControlCenter.GetInstance ().isGuideView == 0) {
 			MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_GUIDE_VIEW, this));
 		}
@@ -218,7 +217,7 @@ public class Lobby : MonoBehaviour {
 		SoundMananger.Instance.OnPlayActionSound (EnumAudioClipName.Btn);
 		// Energy is checked here, but it is spent only after the coroutine's delay.
 		if (ControlCenter.GetInstance ().strengthTotal <= 0) {
-			string[] tips = { "1", "体力不足" };
+			string[] tips = { "1", Constant.CON_ENERGY_NULL };
 			ControlCenter.GetInstance ().uiAD.OnShowType (EnumADTipsType.Asset, tips);
 		} else {
 			PanelEnableCtrl (false);
@@ -236,7 +235,7 @@ public class Lobby : MonoBehaviour {
         uacMonster.animation.Play("boss清醒", 1);
 		yield return new WaitForSeconds(0.5f);
 		ControlCenter.GetInstance ().strengthTotal -= 1;
-		ToolsManager.SaveData<int> ("EneryNum", ControlCenter.GetInstance ().strengthTotal);
+		ToolsManager.SaveData<int> (Constant.PREFS_ENERY, ControlCenter.GetInstance ().strengthTotal);
 		// Clears the per-round gold before StartGame is posted.
 		ControlCenter.GetInstance ().goldTemp = 0;
 		MessageDispatch.GetInstance ().PostMsgNotification (new NotifyEvent ((int)UIMessage.UI_FLUSH_STRENGTH_MSG, this));

@@ -15,12 +15,12 @@ public class MonsterCtrl : MonoBehaviour
     {
         uac = GetComponent<UnityArmatureComponent>();
         endPos = transform.position;
-        MessageDispatch.GetInstance().AddMsgListener(23, OnPauseMsg);
+        MessageDispatch.GetInstance().AddMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
     private void OnDestroy()
     {
-        MessageDispatch.GetInstance().RemoveNormalMsgListener(23, OnPauseMsg);
+        MessageDispatch.GetInstance().RemoveNormalMsgListener((int)UIMessage.UI_PAUSE, OnPauseMsg);
     }
 
     private void Start()

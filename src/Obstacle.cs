@@ -44,7 +44,7 @@ public class Obstacle : MonoBehaviour
         coastY = transform.GetComponent<RectTransform>().sizeDelta.y;
         transform.localPosition = new Vector3(0, coastY / 2 + canvasY / 2, 0);
 
-        isGuide = ToolsManager.LoadData<int>("guideBos");
+        isGuide = ToolsManager.LoadData<int>(Constant.PREFS_GUIDE_OBS);
         ControlCenter.GetInstance().isGuide = isGuide;
 
         if(isGuide==0)
@@ -138,11 +138,11 @@ public class Obstacle : MonoBehaviour
             ControlCenter.GetInstance().curTag = "OBS3";
         }
 
-        if (ControlCenter.GetInstance().curObs==7)
+        if (ControlCenter.GetInstance().curObs == Constant.curObsNum)
         {
             ControlCenter.GetInstance().isGuide = 1;
             isGuide = ControlCenter.GetInstance().isGuide;
-            ToolsManager.SaveData<int>("guideBos", ControlCenter.GetInstance().isGuide);
+            ToolsManager.SaveData<int>(Constant.PREFS_GUIDE_OBS, ControlCenter.GetInstance().isGuide);
 
             MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_ENDGAME_MSG, this));
         }

@@ -286,10 +286,10 @@ public class RoleCtrl : MonoBehaviour
 
         switch (ControlCenter.GetInstance().usedRole)
         {
-            case 0:
+            case (int)EnumRoleIndex.EGG:
                 SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.EggDead);                
                 break;
-            case 2:
+            case (int)EnumRoleIndex.CUCUMBER:
                 SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.CucumberDead);
                 break;
         }

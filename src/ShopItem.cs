@@ -43,16 +43,16 @@ public class ShopItem : MonoBehaviour {
             ControlCenter.GetInstance().goldTotal -= buyNum;
             ControlCenter.GetInstance().strengthTotal += priceNum;
             // Both totals are saved before the gold and strength displays are told to refresh.
-            ToolsManager.SaveData<int>("GoldNum", ControlCenter.GetInstance().goldTotal);
-            ToolsManager.SaveData<int>("EneryNum", ControlCenter.GetInstance().strengthTotal);
+            ToolsManager.SaveData<int>(Constant.PREFS_GOLD, ControlCenter.GetInstance().goldTotal);
+            ToolsManager.SaveData<int>(Constant.PREFS_ENERY, ControlCenter.GetInstance().strengthTotal);
             MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
             MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_STRENGTH_MSG, this));
         } else {
             // When gold falls short, the Asset tips panel opens with "0" in slot 0 and a fixed
             // message in slot 1.
             string[] str = new string[2];
-            str[0] = 0.ToString();
-            str[1] = "金币不足";
+            str[0] = ((int)EnumAssetType.GOLD).ToString();
+            str[1] = Constant.CON_GOLD_NULL;
             ControlCenter.GetInstance().uiAD.OnShowType(EnumADTipsType.Asset, str);
         }
     }

@@ -94,17 +94,17 @@ public class UIAD : MonoBehaviour
 
 		switch (assetType)
 		{
-			case 0:
+			case (int)EnumAssetType.GOLD:
 				ControlCenter.GetInstance().goldTotal += assetNum;
-				ToolsManager.SaveData<int>("GoldNum", ControlCenter.GetInstance().goldTotal);
+				ToolsManager.SaveData<int>(Constant.PREFS_GOLD, ControlCenter.GetInstance().goldTotal);
 				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
 				break;
-			case 1:
+			case (int)EnumAssetType.ENERGY:
 				ControlCenter.GetInstance().strengthTotal += assetNum;
-				ToolsManager.SaveData<int>("EneryNum", ControlCenter.GetInstance().strengthTotal);
+				ToolsManager.SaveData<int>(Constant.PREFS_ENERY, ControlCenter.GetInstance().strengthTotal);
 				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_STRENGTH_MSG, this));
 				break;
-			case 2:
+			case (int)EnumAssetType.ROLE:
 				MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_UNLOCK_ROLE, this));
 				break;
 

@@ -31,7 +31,7 @@ public class UIAchievement : MonoBehaviour {
 	{
 		returnLobby.onClick.AddListener(OnReturnLobbyClick);
 
-		string achieveSaveInfo = ToolsManager.LoadData<string>("Achievement");
+		string achieveSaveInfo = ToolsManager.LoadData<string>(Constant.PREFS_ACHIEVEMENT);
 		if (achieveSaveInfo == null)
 		{
 			achieveSaveInfo = string.Empty;
@@ -55,14 +55,14 @@ public class UIAchievement : MonoBehaviour {
 	/// </summary>
 	private void GetAchievementSaveInfo()
 	{
-		ControlCenter.GetInstance().adNum = ToolsManager.LoadData<int>("ADNum");
-		ControlCenter.GetInstance().adTotalNum = ToolsManager.LoadData<int>("DisTotalNum");
+		ControlCenter.GetInstance().adNum = ToolsManager.LoadData<int>(Constant.PREFS_AD_NUM);
+		ControlCenter.GetInstance().adTotalNum = ToolsManager.LoadData<int>(Constant.PREFS_AdTotalNum);
 
-		ControlCenter.GetInstance().gameNum = ToolsManager.LoadData<int>("GameNum");
-		ControlCenter.GetInstance().gameTotalNum = ToolsManager.LoadData<int>("GameTotalNum");
+		ControlCenter.GetInstance().gameNum = ToolsManager.LoadData<int>(Constant.PREFS_GAME_NUM);
+		ControlCenter.GetInstance().gameTotalNum = ToolsManager.LoadData<int>(Constant.PREFS_GAMETotal_NUM);
 
 		ControlCenter.GetInstance().rewardCount = ToolsManager.LoadData<int>("RewardCount");
-		ControlCenter.GetInstance().rewardTotalNum = ToolsManager.LoadData<int>("RewardTotalNum");
+		ControlCenter.GetInstance().rewardTotalNum = ToolsManager.LoadData<int>(Constant.PREFS_REWARD_Total_NUM);
 	}
 
 	private void InitItem(List<int> array)

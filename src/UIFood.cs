@@ -22,13 +22,13 @@ public class UIFood : MonoBehaviour
 
     void Awake()
     {
-        roleItem = new FoodCtrl[5];
+        roleItem = new FoodCtrl[Constant.VALUE_ROLE_NUM];
         for (int i = 0; i < roleItem.Length; i++)
         {
             roleItem[i] = selfTran.Find("Root/Items/Item (" + i + ")").GetComponent<FoodCtrl>();
         }
-        propInfos = new PropInfo[5];
-        infoStr = new string[5];
+        propInfos = new PropInfo[Constant.VALUE_ROLE_NUM];
+        infoStr = new string[Constant.VALUE_ROLE_NUM];
         left = selfTran.Find("Left").GetComponent<Button>();
         right = selfTran.Find("Right").GetComponent<Button>();
         returnBtn = selfTran.Find("Return").GetComponent<Button>();
@@ -91,7 +91,7 @@ public class UIFood : MonoBehaviour
     private void RoleStateInit()
     {
         //第一个角色从头提供
-        int firstState = ToolsManager.LoadData<int>("Role0");
+        int firstState = ToolsManager.LoadData<int>(Constant.PREFS_ROLE0);
         if (firstState == 0)
         {
             firstState = (int)FoodState.USED;
@@ -103,7 +103,7 @@ public class UIFood : MonoBehaviour
         }
         roleItem[0].state = (FoodState)firstState;
         //第二个角色
-        int secondState = ToolsManager.LoadData<int>("Role1");
+        int secondState = ToolsManager.LoadData<int>(Constant.PREFS_ROLE1);
         if (secondState == 0)
         {
             secondState = (int)FoodState.ACHIEVE;
@@ -113,7 +113,7 @@ public class UIFood : MonoBehaviour
             ControlCenter.GetInstance().usedRole = 1;
         }
         roleItem[1].state = (FoodState)secondState;
-        int thirdState = ToolsManager.LoadData<int>("Role2");
+        int thirdState = ToolsManager.LoadData<int>(Constant.PREFS_ROLE2);
         if (thirdState == 0)
         {
             thirdState = (int)FoodState.OPEN;
@@ -123,7 +123,7 @@ public class UIFood : MonoBehaviour
             ControlCenter.GetInstance().usedRole = 2;
         }
         roleItem[2].state = (FoodState)thirdState;
-        int forthState = ToolsManager.LoadData<int>("Role3");
+        int forthState = ToolsManager.LoadData<int>(Constant.PREFS_ROLE3);
         if (forthState == 0)
         {
             forthState = (int)FoodState.OPEN;
@@ -133,7 +133,7 @@ public class UIFood : MonoBehaviour
             ControlCenter.GetInstance().usedRole = 3;
         }
         roleItem[3].state = (FoodState)forthState;
-        int fifthState = ToolsManager.LoadData<int>("Role4");
+        int fifthState = ToolsManager.LoadData<int>(Constant.PREFS_ROLE4);
         if (fifthState == 0)
         {
             fifthState = (int)FoodState.OPEN;
@@ -214,7 +214,7 @@ public class UIFood : MonoBehaviour
         }
         //读取数据
         curRoleIndex = ControlCenter.GetInstance().usedRole;
-        int gameStep = ToolsManager.LoadData<int>("Step");
+        int gameStep = ToolsManager.LoadData<int>(Constant.PREFS_STEP);
         if (gameStep == 2)
         {
             roleArray[curRoleIndex].gameObject.SetActive(true);
@@ -285,11 +285,11 @@ public class UIFood : MonoBehaviour
                 ControlCenter.GetInstance().stateIndex = (int)FoodState.USE;
                 ControlCenter.GetInstance().goldTotal -= needValue;
                 MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
-                ToolsManager.SaveData("GoldNum", ControlCenter.GetInstance().goldTotal);
+                ToolsManager.SaveData(Constant.PREFS_GOLD, ControlCenter.GetInstance().goldTotal);
             }
             else
             {
-                string[] tempValues = { 0.ToString(), "金币不足" };
+                string[] tempValues = { ((int)EnumAssetType.GOLD).ToString(), Constant.CON_GOLD_NULL };
                 ControlCenter.GetInstance().uiAD.OnShowType(EnumADTipsType.Asset, tempValues);
             }
         }
@@ -299,7 +299,7 @@ public class UIFood : MonoBehaviour
             string index;
             if (curUnlockRoleIndex == 1)
             {
-                index = "4";
+                index = Constant.VALUE_ACHIEVE_ROLE1_Id;
             }
             else
             {
@@ -321,11 +321,11 @@ public class UIFood : MonoBehaviour
         curRoleIndex = index;
         switch (index)
         {
-            case 0:
+            case (int)EnumRoleIndex.EGG:
                 //蛋
                 SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.EggSelect);
                 break;
-            case 2:
+            case (int)EnumRoleIndex.CUCUMBER:
                 SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.CucumberSelect);
                 break;
         }
@@ -413,6 +413,6 @@ public class UIFood : MonoBehaviour
         roleItem[1].state = FoodState.USE;
         stateImg.sprite = ControlCenter.GetInstance().assetMananger.GetRoleState(1);
         roleItem[1].FlushState();
-        ToolsManager.SaveData("Role1", (int)roleItem[1].state);
+        ToolsManager.SaveData(Constant.PREFS_ROLE1, (int)roleItem[1].state);
     }
 }

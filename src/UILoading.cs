@@ -12,7 +12,7 @@ public class UILoading : MonoBehaviour
 
     private AsyncOperation operation;
 
-    Transform[] roleGroup = new Transform[5];
+    Transform[] roleGroup = new Transform[Constant.VALUE_ROLE_NUM];
     private float loadingSpeed = 1f;
 
     void Awake()

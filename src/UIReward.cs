@@ -65,17 +65,17 @@ public class UIReward : MonoBehaviour
 
     void OnInit()
     {
-        if (ToolsManager.IsHaveKey("TimeIndex"))
+        if (ToolsManager.IsHaveKey(Constant.PREFS_TIME_INDEX))
         {
-            isRewardFinish = ToolsManager.LoadData<int>("RewardFinish");
-            curTimeIndex = ToolsManager.LoadData<int>("TimeIndex");
+            isRewardFinish = ToolsManager.LoadData<int>(Constant.PREFS_REWARD_FINISH);
+            curTimeIndex = ToolsManager.LoadData<int>(Constant.PREFS_TIME_INDEX);
             if (isRewardFinish != 0)
             {
                 curTimeNum = rewardTime[curTimeIndex];
             }
             else
             {
-                curTimeNum = ToolsManager.LoadData<int>("TimeNum");
+                curTimeNum = ToolsManager.LoadData<int>(Constant.PREFS_TIME_NUM);
             }
         }
         else
@@ -83,9 +83,9 @@ public class UIReward : MonoBehaviour
             curTimeIndex = 0;
             curTimeNum = rewardTime[0];
             ControlCenter.GetInstance().rewardNum = 0;
-            ToolsManager.SaveData("TimeIndex", curTimeIndex);
-            ToolsManager.SaveData("TimeNum", curTimeNum);
-            ToolsManager.SaveData("RewardNum", ControlCenter.GetInstance().rewardNum);
+            ToolsManager.SaveData(Constant.PREFS_TIME_INDEX, curTimeIndex);
+            ToolsManager.SaveData(Constant.PREFS_TIME_NUM, curTimeNum);
+            ToolsManager.SaveData(Constant.PREFS_REWARD_NUM, ControlCenter.GetInstance().rewardNum);
         }
         PlayAnim(RewardAnim.Idel);
         word.gameObject.SetActive(false);
@@ -95,16 +95,16 @@ public class UIReward : MonoBehaviour
     //重置时间，在梦境页面显示时候调用
     public void OnResetTime()
     {
-        ControlCenter.GetInstance().rewardNum = ToolsManager.LoadData<int>("RewardNum");
-        saveDay = ToolsManager.LoadData<int>("DayTime");
+        ControlCenter.GetInstance().rewardNum = ToolsManager.LoadData<int>(Constant.PREFS_REWARD_NUM);
+        saveDay = ToolsManager.LoadData<int>(Constant.PREFS_DAY_TIME);
         if (saveDay == 0)//删除时间数据
         {
-            ToolsManager.ClearData("TimeIndex");
+            ToolsManager.ClearData(Constant.PREFS_TIME_INDEX);
             saveDay = (DateTime.Now - DateTime.MinValue).Days;
-            ToolsManager.SaveData("DayTime", saveDay);//保存今日
+            ToolsManager.SaveData(Constant.PREFS_DAY_TIME, saveDay);//保存今日
             ControlCenter.GetInstance().uiAchievement.GetItemList()[0].gameObject.SetActive(true);
-            ToolsManager.SaveData("DayLogin", 0);//重置天数登录奖励数量，重新计算
-            ToolsManager.SaveData("DayTotalTime", 1);//重置天数
+            ToolsManager.SaveData(Constant.PREFS_DAY_LOGIN, 0);//重置天数登录奖励数量，重新计算
+            ToolsManager.SaveData(Constant.PREFS_DAY_TOTAL_TIME, 1);//重置天数
         }
         CancelInvoke("TimeCtrl");
         CancelInvoke("OnCheckTime");
@@ -128,17 +128,17 @@ public class UIReward : MonoBehaviour
                 CancelInvoke("WordCtrl");
                 isGetReward = false;
 
-                int dayTotalTime = ToolsManager.LoadData<int>("DayTotalTime") + 1;//登录时间，天数累加1
-                ToolsManager.SaveData("DayTotalTime", dayTotalTime);
+                int dayTotalTime = ToolsManager.LoadData<int>(Constant.PREFS_DAY_TOTAL_TIME) + 1;//登录时间，天数累加1
+                ToolsManager.SaveData(Constant.PREFS_DAY_TOTAL_TIME, dayTotalTime);
                 if (dayTotalTime == 2)
                 {
                     MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_CUCUMENT, this));
                 }
                 saveDay = nowDay;
-                ToolsManager.SaveData("DayTime", saveDay);//保存今日
-                ToolsManager.ClearData("TimeIndex");
+                ToolsManager.SaveData(Constant.PREFS_DAY_TIME, saveDay);//保存今日
+                ToolsManager.ClearData(Constant.PREFS_TIME_INDEX);
                 ControlCenter.GetInstance().uiAchievement.GetItemList()[0].gameObject.SetActive(true);
-                ToolsManager.SaveData("DayLogin", 0);//重置天数登录奖励数量，重新计算
+                ToolsManager.SaveData(Constant.PREFS_DAY_LOGIN, 0);//重置天数登录奖励数量，重新计算
 
                 OnInit();
             }
@@ -164,20 +164,20 @@ public class UIReward : MonoBehaviour
             rewardGoldNum.text = numValue.ToString();
             ControlCenter.GetInstance().goldTotal += numValue;
 
-            ToolsManager.SaveData("GoldNum", ControlCenter.GetInstance().goldTotal);
+            ToolsManager.SaveData(Constant.PREFS_GOLD, ControlCenter.GetInstance().goldTotal);
 
             MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_FLUSH_GOLD_MSG, this));
             //解锁新完成的成就-只判断了定时奖属于的成就
             MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_REWARD_NUM, this, false));
             //保存领取的定时奖进度，下次恢复进度
-            ToolsManager.SaveData("RewardNum", ++ControlCenter.GetInstance().rewardNum);
+            ToolsManager.SaveData(Constant.PREFS_REWARD_NUM, ++ControlCenter.GetInstance().rewardNum);
             curTimeIndex++;
             if (curTimeIndex >= rewardTime.Length)
             {
                 curTimeIndex = rewardTime.Length - 1;
             }
             curTimeNum = rewardTime[curTimeIndex];
-            ToolsManager.SaveData("TimeIndex", curTimeIndex);
+            ToolsManager.SaveData(Constant.PREFS_TIME_INDEX, curTimeIndex);
             //动画位置恢复
             rewardGold.DOLocalMoveY(rewardGold.localPosition.y + ControlCenter.GetInstance().valueVariable.goldAnimPos, 1.5f).OnComplete(() =>
              {
@@ -197,7 +197,7 @@ public class UIReward : MonoBehaviour
     IEnumerator WaitTimeHideContent()
     {
         word.gameObject.SetActive(true);
-        content.text = "时间未到";
+        content.text = Constant.CON_TIME_NULL;
         yield return new WaitForSeconds(2f);
         word.gameObject.SetActive(false);
         isClickReward = false;
@@ -211,7 +211,7 @@ public class UIReward : MonoBehaviour
         int second = curTimeNum;
         if (second >= 0)
         {
-            ToolsManager.SaveData("TimeNum", curTimeNum);
+            ToolsManager.SaveData(Constant.PREFS_TIME_NUM, curTimeNum);
             if (second >= 60 * 60)
             {
                 hour = curTimeNum / 3600;
@@ -262,7 +262,7 @@ public class UIReward : MonoBehaviour
     IEnumerator WaitTimeShowContent()
     {
         word.gameObject.SetActive(true);
-        content.text = "领取奖励";
+        content.text = Constant.CON_GET_REWARD;
         yield return new WaitForSeconds(5f);
         word.gameObject.SetActive(false);
     }

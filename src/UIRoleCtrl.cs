@@ -320,10 +320,10 @@ public class UIRoleCtrl : MonoBehaviour
        
         switch (ControlCenter.GetInstance().usedRole)
         {
-            case 0:
+            case (int)EnumRoleIndex.EGG:
                 SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.EggChangeRoad);
                 break;
-            case 2:
+            case (int)EnumRoleIndex.CUCUMBER:
                 SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.CucumberChangeRoad);
                 break;
         }

@@ -45,11 +45,11 @@ public class UISet : MonoBehaviour
         SoundMananger.Instance.OnControlBgSound(isOn);
         if (isOn)
         {
-            ToolsManager.SaveData("Sound", 0);
+            ToolsManager.SaveData(Constant.PREFS_SOUND, 0);
         }
         else
         {
-            ToolsManager.SaveData("Sound", 1);
+            ToolsManager.SaveData(Constant.PREFS_SOUND, 1);
         }
     }
     //音效打开或关闭
@@ -58,11 +58,11 @@ public class UISet : MonoBehaviour
         SoundMananger.Instance.OnControlVoice(!isOn);
         if (isOn)
         {
-            ToolsManager.SaveData("Voice", 0);
+            ToolsManager.SaveData(Constant.PREFS_VOICE, 0);
         }
         else
         {
-            ToolsManager.SaveData("Voice", 1);
+            ToolsManager.SaveData(Constant.PREFS_VOICE, 1);
         }
     }
     //打开是界面还是关闭设置界面

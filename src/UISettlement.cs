@@ -48,7 +48,7 @@ public class UISettlement : MonoBehaviour
         //播放结束动画
         SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.GameEnd);
         rewardNum.text = ControlCenter.GetInstance().goldTemp.ToString();
-        ToolsManager.SaveData("GoldNum", ControlCenter.GetInstance().goldTotal);
+        ToolsManager.SaveData(Constant.PREFS_GOLD, ControlCenter.GetInstance().goldTotal);
         MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GAME_NUM, this, false));
     }
     //关卡结算计算当前得分和历史最高得分

@@ -73,7 +73,7 @@ public class UIViewGuide : MonoBehaviour
         guideTran[index].gameObject.SetActive(false);
         maskOther.gameObject.SetActive(false);
         //保存到本地，以后就不会生成指引点了
-        ToolsManager.SaveData("guideView", 1);
+        ToolsManager.SaveData(Constant.PREFS_GUIDE_VIEW, 1);
         ControlCenter.GetInstance().isGuideView = 1;
     }
     IEnumerator WaitTimeShowFinger()
