@@ -91,7 +91,7 @@ public class ObstacleInit : MonoBehaviour {
             transform.Translate(Vector3.down * Time.deltaTime * ControlCenter.GetInstance().valueVariable.bgTime * canvasScale);
 
             if (transform.position.y <= endPos) {
-                EndCoast();
+                EndObs();
             }
 
             if (isCheck) {
@@ -105,15 +105,14 @@ public class ObstacleInit : MonoBehaviour {
                 }
             }
 
-            // Only the row whose tag equals ControlCenter.curTag checks the guide trigger. The
-            // local canvasY here holds the track's world y, not the canvas height field.
+            // Only the row whose tag equals ControlCenter.curTag checks the guide trigger.
             if (isGuide == 0 && transform.tag == ControlCenter.GetInstance().curTag) {
                 float itemY = obstacle.GetObsItem()[ControlCenter.GetInstance().curObs].position.y;
-                float canvasY = track.position.y;
+                float trackY = track.position.y;
                 // Fires when the item is within 150 canvas units above the track. For a row
                 // started by StartGuideObs, the UI_PAUSE message it posts stops the row through
                 // OnPauseMsg, which ends the repeats.
-                if (itemY - canvasY <= 150 * canvasScale) {
+                if (itemY - trackY <= 150 * canvasScale) {
                     MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.UI_PAUSE, this, true));
                     // After the leading true, curObs 0 and curObs 1 send opposite flag pairs; any
                     // other value sends only the pause.
@@ -147,7 +146,7 @@ public class ObstacleInit : MonoBehaviour {
         isAlyStart = true;
     }
 
-    public void EndCoast() {
+    public void EndObs() {
         isStart = false;
         transform.localPosition = Vector3.zero;
         // Only rows tagged Obstacle go back into the pool with their images restored; other rows

@@ -4,5 +4,5 @@ public class PropInfo
 {
 	public int health;
 	public float quickTime;
-	public int getGoldMute;
+	public int getGoldMul;
 }

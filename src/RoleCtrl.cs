@@ -34,7 +34,7 @@ public class RoleCtrl : MonoBehaviour
     //默认的加速持续时间
     private float quickTime; //加速时间
     private int healthInvinNum; //生命无敌的数量
-    private int goldMute; //金币倍数
+    private int goldMul; //金币倍数
 
     public int Health  //角色生命值
     {
@@ -119,7 +119,7 @@ public class RoleCtrl : MonoBehaviour
             isGoldHand = true;
             goldHand.gameObject.SetActive(true);
 
-            if (goldMute == 1 )
+            if (goldMul == 1 )
             {
                 goldx3.gameObject.SetActive(true);
             }
@@ -140,8 +140,8 @@ public class RoleCtrl : MonoBehaviour
 
             if (isGoldHand)
             {
-                ControlCenter.GetInstance().goldTotal += (2 + goldMute);
-                ControlCenter.GetInstance().goldTemp += (2 + goldMute);
+                ControlCenter.GetInstance().goldTotal += (2 + goldMul);
+                ControlCenter.GetInstance().goldTemp += (2 + goldMul);
             }
             else
             {
@@ -326,7 +326,7 @@ public class RoleCtrl : MonoBehaviour
         healthInvinNum = propInfo.health;
         ControlCenter.GetInstance().valueVariable.healthInvin = healthInvinNum;
 
-        goldMute = propInfo.getGoldMute;
+        goldMul = propInfo.getGoldMul;
     }
 
     /// <summary>

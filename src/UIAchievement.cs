@@ -12,7 +12,7 @@ public class UIAchievement : MonoBehaviour {
 	public GameObject AchievementAnim;
 	private GameObject InstAnim;
 	private Button returnLobby;
-	private GameObject AchievementItem;
+	private GameObject selectItem;
 	private List<GameObject> itemList = new List<GameObject>();
 
 	public List<GameObject> GetItemList()
@@ -125,15 +125,15 @@ public class UIAchievement : MonoBehaviour {
 		MessageDispatch.GetInstance().PostMsgNotification(new NotifyEvent((int)UIMessage.ACHIEVEMENT_GAME_NUM, this, new System.Object[] { true }));
 
 		selfTrans.gameObject.SetActive(true);
-		AchievementItem = itemList.Find(item => item.GetComponent<AchievementItem>().Id == id);
-		AchievementItem.transform.SetSiblingIndex(0);
+		selectItem = itemList.Find(item => item.GetComponent<AchievementItem>().Id == id);
+		selectItem.transform.SetSiblingIndex(0);
 		if (InstAnim == null)
 		{
-			InstAnim = GameObject.Instantiate<GameObject>(this.AchievementAnim,AchievementItem.transform);
+			InstAnim = GameObject.Instantiate<GameObject>(this.AchievementAnim,selectItem.transform);
 		}
 		else
 		{
-			InstAnim.transform.parent=AchievementItem.transform;
+			InstAnim.transform.parent=selectItem.transform;
 			InstAnim.SetActive(true);
 		}
 
@@ -144,11 +144,11 @@ public class UIAchievement : MonoBehaviour {
 	{
 		SoundMananger.Instance.OnPlayActionSound(EnumAudioClipName.Btn);
 
-		if (AchievementItem != null)
+		if (selectItem != null)
 		{
-			int depth = AchievementItem.GetComponent<AchievementItem>().Depth;
-			AchievementItem.transform.SetSiblingIndex(depth-1);
-			AchievementItem = null;
+			int depth = selectItem.GetComponent<AchievementItem>().Depth;
+			selectItem.transform.SetSiblingIndex(depth-1);
+			selectItem = null;
 			InstAnim.gameObject.SetActive(false);
 		}
 

@@ -70,7 +70,7 @@ public class UIFood : MonoBehaviour
             PropInfo info = new PropInfo();
             info.health = int.Parse(infos[2]);
             info.quickTime = int.Parse(infos[3]);
-            info.getGoldMute = int.Parse(infos[4]);
+            info.getGoldMul = int.Parse(infos[4]);
             propInfos[roleIndex] = info;
         }
         ResetUsePos();

@@ -257,7 +257,7 @@ public class UIRoleCtrl : MonoBehaviour
                             {
                                 curPosIndex--;                                
                                 
-                                OnRoleChangeLoadSound();
+                                OnRoleChangeRoadSound();
                                 
                                 if (ControlCenter.GetInstance().isGuide == 0)
                                 {
@@ -276,7 +276,7 @@ public class UIRoleCtrl : MonoBehaviour
                             if (isRightMove)
                             {
                                 curPosIndex++;
-                                OnRoleChangeLoadSound();
+                                OnRoleChangeRoadSound();
                                 
                                 if (ControlCenter.GetInstance().isGuide == 0)
                                 {
@@ -315,7 +315,7 @@ public class UIRoleCtrl : MonoBehaviour
     /// <summary>
     /// 角色换跑道音效
     /// </summary>
-    private void OnRoleChangeLoadSound()
+    private void OnRoleChangeRoadSound()
     {
        
         switch (ControlCenter.GetInstance().usedRole)
@@ -380,7 +380,7 @@ public class UIRoleCtrl : MonoBehaviour
                             {
                                 //位置下标移动1
                                 curPosIndex++;
-                                OnRoleChangeLoadSound();
+                                OnRoleChangeRoadSound();
                                 if (ControlCenter.GetInstance().isGuide == 0)
                                 {
                                     isRightMove = false;
@@ -403,7 +403,7 @@ public class UIRoleCtrl : MonoBehaviour
                             {
                                 //位置下标移动1
                                 curPosIndex--;
-                                OnRoleChangeLoadSound();
+                                OnRoleChangeRoadSound();
 
                                 if (ControlCenter.GetInstance().isGuide == 0)
                                 {

@@ -8,8 +8,8 @@ public class UISettlement : MonoBehaviour
     private Button returnBtn;
     private Button ad;
 
-    private Text curNum;//当前时间
-    private Text higNum;//历史最高时间
+    private Text curNum;//当前距离
+    private Text higNum;//历史最高距离
     private Text rewardNum;//奖励数值
     private Image reward;
     void Awake()
@@ -54,19 +54,19 @@ public class UISettlement : MonoBehaviour
     //关卡结算计算当前得分和历史最高得分
     void OnEndSettleMsg(NotifyEvent evt)
     {
-        int curTime = (int)evt.arguments[0];//当前时间
-        int higTime = (int)evt.arguments[1];//历史最高时间
-        if (curTime == higTime)
+        int curDis = (int)evt.arguments[0];//当前距离
+        int higDis = (int)evt.arguments[1];//历史最高距离
+        if (curDis == higDis)
         {
             higNum.transform.parent.gameObject.SetActive(true);
             curNum.transform.parent.gameObject.SetActive(false);
-            higNum.text = higTime.ToString();
+            higNum.text = higDis.ToString();
         }
         else
         {
             curNum.transform.parent.gameObject.SetActive(true);
             higNum.transform.parent.gameObject.SetActive(false);
-            curNum.text = curTime.ToString();
+            curNum.text = curDis.ToString();
         }
 
     }
