@@ -74,10 +74,7 @@ public class JobTests : GameTest
         Engine.Wait(1);
         Assert.True(Shown("Canvas/Bg/UIBg"));
     }
-}
 
-public class JobTests2 : GameTest
-{
     /// <summary>A round with the meat, whose health bonus takes the early centre oil, so the role stays in the centre.</summary>
     private void StartMeatRound()
     {
